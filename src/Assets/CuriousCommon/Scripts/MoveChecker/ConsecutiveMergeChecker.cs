@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Reflection;  // reflection
+
+namespace VelveNo.Curious.Ring.MoveChecker
+{
+    public class ConsecutiveMergeChecker : IMoveChecker
+    {
+		public CheckerReport _checkerReport;
+		public string _pattern = "A";
+
+		public ConsecutiveMergeChecker ()
+		{
+		}
+
+		public string Pattern
+		{
+			get { return _pattern; }
+			set { _pattern = value; }
+		}
+
+		public CheckerReport CheckerReport
+		{
+			get { return _checkerReport; }
+			set { _checkerReport = value; }
+		}
+
+		public int Check(List<RingState> _ringState)	// _ringState
+        {
+			var index = _ringState.Count - 1;
+			var count = 0;
+			int minLength = 3;
+
+			if (_ringState.Count <= minLength) return 0;
+
+			while (index >= 0 && _ringState[index].MergeCount > 0)
+			{
+				index--;
+				count++;
+			}
+
+			if (count > 19) {
+				count = 19;
+			}
+
+			if (count < minLength) return 0;
+
+			List<RingState> list = new List<RingState>();
+			for (int i=0; i<=count && i<_ringState.Count; i++) {
+				list.Add(_ringState[_ringState.Count - i - 1]);
+			}
+			this._checkerReport = new CheckerReport(this.GetType().Name, count, list);
+
+			return count;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+//code for the derived class
+public class testDerived : testBase
+{
+	
+	public override void shoot(){
+		Debug.Log ("Boom HeadShot");
+	}
+}

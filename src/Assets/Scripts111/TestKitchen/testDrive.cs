@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class testDrive : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}
