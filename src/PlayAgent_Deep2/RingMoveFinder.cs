@@ -239,8 +239,8 @@ public class RingMoveFinder
 
     public TargetRingMove FindRingMoveT(RingState ringState)
     {
-        TargetRingMove tmpRingMove0 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_LEFT : RingMove.TURN_IN_LEFT);
-        TargetRingMove tmpRingMove1 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_RIGHT : RingMove.TURN_IN_RIGHT);
+        TargetRingMove tmpRingMove0 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_ANTICLOCKWISE_EXT : RingMove.TURN_ANTICLOCKWISE_INT);
+        TargetRingMove tmpRingMove1 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_CLOCKWISE_EXT : RingMove.TURN_CLOCKWISE_INT);
         if (tmpRingMove0.MergeCount > tmpRingMove1.MergeCount)
         {
             return tmpRingMove0;
@@ -349,11 +349,11 @@ public class RingMoveFinder
     public TargetRingMove[] FindRingMoveTT(RingState ringState)
     {
         TargetRingMove[] tTargets = new TargetRingMove[2];
-        TargetRingMove tmpRingMove0 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_LEFT : RingMove.TURN_IN_LEFT);
-        TargetRingMove tmpRingMove1 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_RIGHT : RingMove.TURN_IN_RIGHT);
+        TargetRingMove tmpRingMove0 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_ANTICLOCKWISE_EXT : RingMove.TURN_ANTICLOCKWISE_INT);
+        TargetRingMove tmpRingMove1 = new TargetRingMove(ringState, ringState.TurnExt ? RingMove.TURN_CLOCKWISE_EXT : RingMove.TURN_CLOCKWISE_INT);
         RingState[] tmpRingStates = ringState.TurnedStates();
-        TargetRingMove tRingMove0 = new TargetRingMove(tmpRingStates[0], ringState.TurnExt ? RingMove.TURN_LEFT : RingMove.TURN_IN_LEFT);
-        TargetRingMove tRingMove1 = new TargetRingMove(tmpRingStates[1], ringState.TurnExt ? RingMove.TURN_RIGHT : RingMove.TURN_IN_RIGHT);
+        TargetRingMove tRingMove0 = new TargetRingMove(tmpRingStates[0], ringState.TurnExt ? RingMove.TURN_ANTICLOCKWISE_EXT : RingMove.TURN_ANTICLOCKWISE_INT);
+        TargetRingMove tRingMove1 = new TargetRingMove(tmpRingStates[1], ringState.TurnExt ? RingMove.TURN_CLOCKWISE_EXT : RingMove.TURN_CLOCKWISE_INT);
         if (tRingMove0.MergeCount > tRingMove1.MergeCount)
         {
             tTargets[0] = tmpRingMove0;

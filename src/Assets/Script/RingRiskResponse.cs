@@ -35,7 +35,7 @@ public class RingRiskResponse
 	
 	public void CalculateRiskResponse(RingUserProfile profile){
 		for(int i=0, count=profile.PlayHistoryCount;i<count;i++){
-			CalculateRiskResponse(profile.PlayHistory[i], false);
+			CalculateRiskResponse((RingPlayHistoryItemProxy)profile.PlayHistory[i], false);
 		}
 	}
 	

@@ -360,6 +360,7 @@ public class RingCalculator
         counts [5] = h;
 
         //6. Condition: day of week
+        {
         int d = ringState.Day;
         float rtd = ringStatistics.RtVsDayOfWeek [d].RT;
         float numd = ringStatistics.RtVsDayOfWeek [d].Value;
@@ -367,6 +368,7 @@ public class RingCalculator
         ringStatistics.RtVsDayOfWeek[d].Value++;
         Rts [6] = rtd;
         counts [6] = d;
+        }
 
         //8. Condition: Average Response time
         float artt = ringStatistics.AveResponseTime.RT;

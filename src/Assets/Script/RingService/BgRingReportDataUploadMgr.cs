@@ -226,7 +226,7 @@ namespace VelveNo.Curious.Service{
 						
 							RingPlayHistoryItemProxy playHistory	= null;
 							
-							if(!profile.TryGetCompleteOrLoadedPlayHistoryItemProxy(ri, ref playHistory)){
+							if(!profile.TryGetCompleteOrLoadedPlayHistoryItemProxy(ri, out playHistory)){
 								Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: PlayHistoryItem "+ri+" is not complete nor loaded");
 								continue;
 							}

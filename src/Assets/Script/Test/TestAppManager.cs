@@ -1,14 +1,14 @@
 using UnityEngine;
 using System.Collections.Generic;
-using VelveNo.Curious.Test;
+using VelveNo.Curious.Ring;
 using TALVEFEN;
-using TALVEFEN.Test;
+using TALVEFEN.Ring;
 
 public class TestAppManager : MonoBehaviour {
 
 	private static TestAppManager _instance = null;
-	public TestDataManager _dataMgr = null;
-	public List<TestPlayHistoryItemProxy> historyList;
+	public RingDataManager _dataMgr = null;
+	public List<RingPlayHistoryItemProxy> historyList;
 
 	internal static TestAppManager Instance {
 		get { 
@@ -16,7 +16,7 @@ public class TestAppManager : MonoBehaviour {
 		}
 	}
 
-	internal TestDataManager DataMgr {
+	internal RingDataManager DataMgr {
 		get { return _dataMgr; }
 	}
 
@@ -24,11 +24,11 @@ public class TestAppManager : MonoBehaviour {
 		get { return _dataMgr.UserMaster; }
 	}
 
-	internal TestUserProfile[] UserProfiles {
+	internal RingUserProfile[] UserProfiles {
 		get { return _dataMgr.UserProfiles; }
 	}
 
-	internal TestUserProfile SelectedUserProfile {
+	internal RingUserProfile SelectedUserProfile {
 		get { return _dataMgr.SelectedUserProfile; }
 	}
 
@@ -60,17 +60,17 @@ public class TestAppManager : MonoBehaviour {
 		Debug.Log("TestAppManager.Init()");
 		
 		// Prepare the data manager and load the current game data
-		_dataMgr = new TestDataManager();
-		_dataMgr.LoadCurrentGameData();
+		_dataMgr = new RingDataManager();
+		_dataMgr.LoadCompleteGameData();
 	}
 
 	void Start() {
 		Debug.Log("TestAppManager.Start()");
 		
 		// - create a path in the Play History based on the available data
-		this.historyList = new List<TestPlayHistoryItemProxy>();
+		this.historyList = new List<RingPlayHistoryItemProxy>();
 		for(int i=0, iCnt=SelectedUserProfile.PlayHistoryCount; i<iCnt; i++) {
-			TestPlayHistoryItemProxy historyProxy = (TestPlayHistoryItemProxy)this.SelectedUserProfile.PlayHistory[i];
+			RingPlayHistoryItemProxy historyProxy = (RingPlayHistoryItemProxy)this.SelectedUserProfile.PlayHistory[i];
 			if(historyProxy==null) {
 				Debug.LogError("proxy is null");
 			} else {
@@ -84,7 +84,7 @@ public class TestAppManager : MonoBehaviour {
 	#region History
 
 	public void DisplayAddHistory() {
-		TestPlayHistoryItemProxy historyProxy = (TestPlayHistoryItemProxy)SelectedUserProfile.PlayHistory[SelectedUserProfile.PlayHistoryCount-1];
+		RingPlayHistoryItemProxy historyProxy = (RingPlayHistoryItemProxy)SelectedUserProfile.PlayHistory[SelectedUserProfile.PlayHistoryCount-1];
 		if(historyProxy==null) {
 			Debug.LogError("proxy is null");
 		} else {

@@ -146,7 +146,7 @@ public class NumberRing: RingBase {
 			}
 			
 			if (_mergeEnd && _flipEnd){
-				AddNumber();
+				StartCoroutine(AddNumberAnim());
 				_mergeEnd = false;
 				_flipEnd = false;
 			}
@@ -252,7 +252,7 @@ public class NumberRing: RingBase {
 				#region Tutorial Move Init
 				case TutorialState.TUTORIAL_MOVE_INTI:
 					if (_mergeEnd && _flipEnd){
-						AddNumber();
+						StartCoroutine(AddNumberAnim());
 						_mergeEnd = false;
 						_flipEnd = false;
 					}

@@ -2,7 +2,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using TALVEFEN;
 using VelveNo.Curious.Helper;
-using VelveNo.Curious.Cons;
 using VelveNo.Curious.Service;
 
 public class DemoAppManager : AppManagerBase {

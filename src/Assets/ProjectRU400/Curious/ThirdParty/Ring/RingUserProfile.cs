@@ -409,7 +409,7 @@ namespace TALVEFEN.Ring
             return true;
         }
 
-        public bool TryGetCompleteOrLoadedPlayHistoryItemProxy(int index, ref RingPlayHistoryItemProxy proxy)
+        public bool TryGetCompleteOrLoadedPlayHistoryItemProxy(int index, out RingPlayHistoryItemProxy proxy)
         {
             proxy = (RingPlayHistoryItemProxy) _playHistory[index];
             bool result = false;
