@@ -301,8 +301,8 @@ namespace UnityEngine
 			{
 				GameObject g = (GameObject)o;
 				foreach (Transform child in g.transform._children.ToArray()) DestroyNow(child.gameObject, notify);
-				foreach (Component c in g._components.ToArray()) DestroyNow(c, notify);
-				g._destroyed = true;
+				foreach (Component c in g._components.Skip(1).ToArray()) DestroyNow(c, notify);
+				g._destroyed = g.transform._destroyed = true;
 				g.transform.SetParent(null);
 				_objects.Remove(g);
 				return;

@@ -16,7 +16,6 @@ namespace VelveNo.Curious.Service
 	{
 		private BackgroundWorker bgAutoUploadMgr;
 		private int period;
-		private volatile bool stopped;
 
 		public GameService(int period)
 		{
@@ -27,18 +26,15 @@ namespace VelveNo.Curious.Service
 		public void StartAutoUpload()
 		{
 			Debug.Log("GameService.StartAutoUpload");
-			stopped = false;
 			bgAutoUploadMgr = new BackgroundWorker();
 			bgAutoUploadMgr.WorkerSupportsCancellation = true;
 			bgAutoUploadMgr.DoWork += new DoWorkEventHandler(bgWorker_autoUpload);
-			bgAutoUploadMgr.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgWorker_autoUploadCompleted);
 			bgAutoUploadMgr.RunWorkerAsync();
 		}
 
 		public void RestartAutoUpload()
 		{
 			Debug.Log("GameService.RestartAutoUpload");
-			stopped = false;
 			if (!bgAutoUploadMgr.IsBusy)
 				bgAutoUploadMgr.RunWorkerAsync();
 		}
@@ -46,21 +42,21 @@ namespace VelveNo.Curious.Service
 		public void StopAutoUpload()
 		{
 			Debug.Log("GameService.StopAutoUpload");
-			stopped = true;
 			bgAutoUploadMgr.CancelAsync();
-		}
-
-		private void bgWorker_autoUploadCompleted(object sender, RunWorkerCompletedEventArgs e)
-		{
-			for (int slept = 0; slept < period && !stopped; slept += 100)
-				Thread.Sleep(100);
-			if (!stopped && !bgAutoUploadMgr.IsBusy)
-				bgAutoUploadMgr.RunWorkerAsync();
 		}
 
 		private void bgWorker_autoUpload(object sender, DoWorkEventArgs e)
 		{
-			if (stopped) return;
+			while (!bgAutoUploadMgr.CancellationPending)
+			{
+				UploadFeedback();
+				for (int slept = 0; slept < period && !bgAutoUploadMgr.CancellationPending; slept += 100)
+					Thread.Sleep(100);
+			}
+		}
+
+		private void UploadFeedback()
+		{
 			lock (typeof(FeedbackItem))
 			{
 				Serializer ser = new Serializer();
@@ -76,7 +72,7 @@ namespace VelveNo.Curious.Service
 				if (result == "s")
 				{
 					ser.SerializeFeedback(new FeedbackItem[0]);
-					Debug.Log("GameService.bgWorker_autoUpload: " + feedback.Length + " feedback item(s) uploaded");
+					Debug.Log("GameService: " + feedback.Length + " feedback item(s) uploaded");
 				}
 			}
 		}
