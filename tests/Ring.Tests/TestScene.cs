@@ -14,6 +14,8 @@ namespace Ring.Tests
 
 		public static void Reset(bool clearData = true)
 		{
+			// the game's background workers run as in the player, outside the test runner's context
+			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			Application.persistentDataPath = DataPath;
 			if (clearData && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
 			Directory.CreateDirectory(DataPath);

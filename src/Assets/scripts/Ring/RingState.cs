@@ -525,7 +525,7 @@ namespace VelveNo.Curious.Ring
 				if ((_preMergeState[i] == _preMergeState[i+8]) &&
 				    (_preMergeState[i] != 0) && (_preMergeState[i] != -1)) {
 					if (_preMergeIn) {
-						state[i]   = _preMergeState[i+8]*2; // add state/slot
+						state[i+8] = _preMergeState[i+8]*2; // add state/slot
 					} else {
 						state[i]   = _preMergeState[i]*2; // add state/slot
 					}

@@ -31,6 +31,11 @@ namespace VelveNo.Curious.Ring.MoveChecker
 
 			int count = _ringState[_ringState.Count - 1].MergeCount;
 			if (count < 3) return 0;
+			if (count == 8) // every column merged: all consecutive (the searches below would not end)
+			{
+				this._checkerReport = new CheckerReport(this.GetType().Name, count, new List<RingState> { _ringState[_ringState.Count - 1] });
+				return count;
+			}
 
 			// magnet slot check 마지막 Mergein인 Slot이 시작
 			if (_ringState[_ringState.Count - 1].PreMergeIn)
