@@ -23,7 +23,9 @@ public static class Program
 			return 2;
 		}
 		Host.EndLoad();
+		Scenes.Loaded(args);
 		Host.Step(Frame);
+		Commands.Settle();
 		Console.WriteLine("scene " + scene + " started");
 		Scenes.Started(scene);
 
@@ -53,30 +55,3 @@ public static class Program
 	public static void Wait(float seconds) { Host.Run(seconds, Frame); }
 }
 
-public static class Commands
-{
-	public static bool Run(string[] words)
-	{
-		switch (words[0])
-		{
-			case "show":
-				foreach (KeyValuePair<string, string> t in Host.VisibleTexts()) Console.WriteLine(t.Key + " = " + t.Value.Replace("\n", "\\n"));
-				return true;
-			case "wait":
-				Program.Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
-				return true;
-			case "pause":
-				Host.SendPause(true);
-				Program.Wait(Program.Frame);
-				return true;
-			case "resume":
-				Host.SendPause(false);
-				Program.Wait(Program.Frame);
-				return true;
-			case "log":
-				foreach (string l in Debug.Lines.Skip(Math.Max(0, Debug.Lines.Length - (words.Length > 1 ? int.Parse(words[1]) : 20)))) Console.WriteLine(l);
-				return true;
-		}
-		return Scenes.Command(words);
-	}
-}

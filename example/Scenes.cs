@@ -1,10 +1,14 @@
-// The scenes the example can load: the objects and components each Unity scene would hold.
+// The scenes the example can load: the objects and components each Unity scene would hold, with the
+// touch targets placed apart so that taps reach them. Everything else is the stand-in's blank placeholders.
 using System;
+using System.Linq;
 using UnityEngine;
 using VelveNo.Curious.Ring;
 
 public static class Scenes
 {
+	public static RingBase Board;
+
 	public static bool Load(string name, string[] args)
 	{
 		switch (name)
@@ -12,6 +16,19 @@ public static class Scenes
 			case "ring": Ring(); return true;
 		}
 		return false;
+	}
+
+	/// <summary>After the scene woke: with "returning", a new data folder's profile is that of a returning
+	/// player (tutorial seen, last game over) instead of a first start.</summary>
+	public static void Loaded(string[] args)
+	{
+		if (Array.IndexOf(args, "returning") < 0 || RingAppManager.Instance == null) return;
+		TALVEFEN.Ring.RingUserProfile profile = RingAppManager.Instance.SelectedUserProfile;
+		if (profile.ExternalIntArr != null) return;
+		profile.HelpShown = true;
+		profile.IsGameOver = true;
+		profile.ExternalIntArr = new[] { -1, -1, -1, -1, -1, -1, -1, -1 };
+		profile.InternalIntArr = new[] { -1, -1, -1, -1, -1, -1, -1, -1 };
 	}
 
 	public static void Started(string name)
@@ -24,20 +41,137 @@ public static class Scenes
 		}
 	}
 
-	public static bool Command(string[] words)
-	{
-		return false;
-	}
-
-	static GameObject Object(string name, Transform parent = null)
+	static GameObject Object(string name, Transform parent, float x = 0, float y = 0, float z = 0)
 	{
 		GameObject g = new GameObject(name);
 		if (parent != null) g.transform.SetParent(parent);
+		g.transform.localPosition = new Vector3(x, y, z);
 		return g;
+	}
+
+	/// <summary>A touch target: a quad of the given size with a box collider.</summary>
+	static GameObject Target(string name, Transform parent, float x, float y, float z, float width, float height)
+	{
+		GameObject g = Object(name, parent, x, y, z);
+		g.transform.localScale = new Vector3(width, height, 1);
+		g.AddComponent<MeshRenderer>();
+		g.AddComponent<BoxCollider>();
+		return g;
+	}
+
+	static TextMesh Text(string name, Transform parent, float x, float y, string text)
+	{
+		TextMesh t = Object(name, parent, x, y).AddComponent<TextMesh>();
+		t.text = text;
+		return t;
+	}
+
+	static Camera Camera(string name, Transform parent, float x, string tag)
+	{
+		GameObject g = Object(name, parent, x, 0, -10);
+		g.tag = tag;
+		Camera c = g.AddComponent<Camera>();
+		c.orthographicSize = 8;
+		return c;
+	}
+
+	/// <summary>A ring: a disc of the given radius (its mesh gives its bounds) holding its items.</summary>
+	static Transform Disc(string name, Transform parent, float radius)
+	{
+		GameObject g = Object(name, parent);
+		g.AddComponent<MeshFilter>().mesh.vertices = new[] { new Vector3(-radius, -radius, 0), new Vector3(radius, radius, 0) };
+		g.AddComponent<MeshRenderer>();
+		return g.transform;
+	}
+
+	/// <summary>The ring item prefab: child 0 "number" shows the value, "anim" the merge/add animation.</summary>
+	static Transform ItemPrefab(string name)
+	{
+		Transform item = Object(name, null).transform;
+		Text("number", item, 0, 0, "-1");
+		Text("anim", item, 0, 0, "");
+		return Host.Prefab(item);
+	}
+
+	static TextMesh[] Labels(string name, Transform parent, int count)
+	{
+		TextMesh[] labels = new TextMesh[count];
+		for (int i = 0; i < count; i++) labels[i] = Text(name + "_" + i, parent, i, 0, "");
+		return labels;
+	}
+
+	/// <summary>The report: its own camera far from the board; the label rows the code fills one per counter.</summary>
+	static RingReport Report()
+	{
+		GameObject g = Object("Report", null, 200, 0);
+		RingReport report = g.AddComponent<RingReport>();
+		report._reportCamera = Camera("ReportCamera", g.transform, 0, "Untagged");
+		report._cancelReport = Target("cancel", g.transform, 3, 7, 0, 1.5f, 1).transform;
+		report._clockScale = 10f;	// seconds of response time for a full clock
+		report._goodTimeBadTimeRatioBar = Labels("RatioBar", g.transform, 8).Select(t => t.transform).ToArray();
+		report._recognizePatternBalls = Labels("PatternBall", g.transform, 10).Select(t => t.transform).ToArray();
+		report._noOfMergeStack = Labels("MergeStack", g.transform, 7).Select(t => t.transform).ToArray();
+		report._noOfEmptySlotTriangles = Labels("EmptySlot", g.transform, 14).Select(t => t.transform).ToArray();
+		report._TotalRiskResponseLabel = Labels("TotalRiskResponse", g.transform, 15);
+		report._OccRiskResponseLabel = Labels("OccRiskResponse", g.transform, 17);
+		report._NRARiskResponseLabel = Labels("NRARiskResponse", g.transform, 15);
+		report._NRTRiskResponseLabel = Labels("NRTRiskResponse", g.transform, 15);
+		report._TextMeshHesitationMean = Labels("HesitationMean", g.transform, 4);
+		report._TextMeshHesitationVar = Labels("HesitationVar", g.transform, 4);
+		return report;
 	}
 
 	static void Ring()
 	{
-		Object("RingAppManager").AddComponent<RingAppManager>();
+		Camera("Main Camera", null, 0, "MainCamera");
+		Object("RingAppManager", null).AddComponent<RingAppManager>();
+		GameObject feedback = Object("Feedback", null);
+		feedback.tag = "feedback";
+		feedback.AddComponent<Feedback>();
+
+		GameObject root = Object("NumberRing", null, 0, 1, 0);
+		NumberRing board = root.AddComponent<NumberRing>();
+		Board = board;
+		board._gameCamera = Camera("GameCamera", root.transform, 0, "Untagged");
+		board._numberColor = new Color(1, 1, 1, 0);
+		board._externalRing = Disc("ExternalRing", root.transform, 3f);
+		board._internalRing = Disc("InternalRing", root.transform, 2f);
+		board._externalItemGameObject = Object("ExternalItems", board._externalRing);
+		board._internalItemGameObject = Object("InternalItems", board._internalRing);
+		board._externalItemTransform = ItemPrefab("ExternalItem");
+		board._internalItemTransform = ItemPrefab("InternalItem");
+		board._externalItemPosRadius = 2.5f;
+		board._internalItemPosRadius = 1.5f;
+		board._externalItemTransformScale = Vector3.one;
+		board._internalItemTransformScale = Vector3.one;
+		board._indicatorTransform = Host.Prefab(Object("Indicator", null).transform);
+		board._scoreTransform = Text("Score", root.transform, 0, 5, "0").transform;
+
+		board._inputDetector = Target("InputDetector", root.transform, 0, 0, 0, 7, 7).transform;
+		board._flipButton = Target("Flip", root.transform, 0, 0, -1, 1.2f, 1.2f).transform;
+		Target("Menu", root.transform, -3.5f, 5.5f, -1, 1.5f, 1);
+		board._shareTransform = Target("Share", root.transform, -1.5f, 5.5f, -1, 1.5f, 1).transform;
+		board._leaderboardBtn = Target("Leaderboard", root.transform, 3.5f, 5.5f, -1, 1.5f, 1).transform;
+		board._footer = Target("Footer", root.transform, 0, -8, -1, 8, 1).transform;
+		board._footerLocalScaleX = 8;
+		board._footerLocalScaleY = 1;
+		GameObject newGame = Target("GameOverNewGameDetect", root.transform, 0, -4.5f, -2, 6, 1.5f);
+		newGame.SetActive(false);
+		board._gameOverNewGameDetect = newGame.transform;
+		GameObject autoPlay = Object("AutoPlayButtons", root.transform, 0, -6.5f, -1);
+		board._autoPlayButtons = autoPlay;
+		Target("AutoPlay_Play", autoPlay.transform, -2.5f, 0, 0, 2, 1);
+		Target("AutoPlay_Next", autoPlay.transform, 0, 0, 0, 2, 1);
+		Target("AutoPlay_Stop", autoPlay.transform, 2.5f, 0, 0, 2, 1);
+
+		GameObject menu = Object("PauseMenu", root.transform);
+		menu.AddComponent<RingMenu>();
+		board._ringReport = Report();
+		Object("ReportSubmission", null, 300, 0).AddComponent<RingReportSubmission>();
+		board._tutorialItem = Object("Tutorial", root.transform).AddComponent<TutorialItem>();
+		board._moveInspector = Object("MoveInspector", root.transform).AddComponent<MoveInspector>();
+		ThemeSelector themes = root.AddComponent<ThemeSelector>();
+		themes._gameboard = board;
+		themes._themes = new ThemeDefinition[0];
 	}
 }

@@ -54,13 +54,21 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
-		/// <summary>The unit quad of the object in world space.</summary>
+		/// <summary>The world box of the object's mesh (MeshFilter), or of a unit quad.</summary>
 		public Bounds bounds
 		{
 			get
 			{
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+				MeshFilter filter = gameObject.GetComponents<MeshFilter>().FirstOrDefault();
+				Vector3[] v = filter != null ? filter.mesh.vertices : Mesh.Primitive(PrimitiveType.Quad).vertices;
+				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
+				foreach (Vector3 local in v)
+				{
+					Vector3 w = transform.TransformPoint(local);
+					min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
+					max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
+				}
+				return new Bounds((min + max) * 0.5f, max - min);
 			}
 		}
 	}
@@ -143,7 +151,7 @@ namespace UnityEngine
 			if (_blank) return false;
 			Vector3 local = transform.InverseTransformPoint(ray.origin);
 			Vector3 d = local - center;
-			if (Math.Abs(d.x) > size.x / 2f || Math.Abs(d.y) > size.y / 2f) return false;
+			if (!(Math.Abs(d.x) <= size.x / 2f && Math.Abs(d.y) <= size.y / 2f)) return false;
 			distance = transform.TransformPoint(center).z - ray.origin.z;
 			return distance >= -size.z * Math.Abs(transform.lossyScale.z) / 2f;
 		}

@@ -25,7 +25,11 @@ namespace UnityEngine
 		/// <summary>Set by Application.LoadLevel; the host decides what to load.</summary>
 		public static string RequestedLevel;
 
-		internal static IEnumerable<GameObject> GameObjects() { return _objects.Where(g => !g._destroyed).ToArray(); }
+		internal static IEnumerable<GameObject> GameObjects() { return _objects.Where(g => !g._destroyed && !IsPrefab(g.transform)).ToArray(); }
+		static bool IsPrefab(Transform t) { return t != null && (t.gameObject._isPrefab || IsPrefab(t.parent)); }
+
+		/// <summary>Makes an object tree a prefab: an asset outside the scene that Instantiate copies into it.</summary>
+		public static T Prefab<T>(T root) where T : Component { root.gameObject._isPrefab = true; return root; }
 		internal static IEnumerable<Component> Components() { return GameObjects().SelectMany(g => g._components.ToArray()).Where(c => !c._destroyed); }
 		public static IEnumerable<T> FindAll<T>() where T : Component { return Components().OfType<T>(); }
 
@@ -113,7 +117,15 @@ namespace UnityEngine
 			if (depth > 6) return;
 			foreach (FieldInfo f in SerializedFields(type))
 			{
-				if (f.GetValue(target) != null) continue;
+				object current = f.GetValue(target);
+				if (current != null)
+				{
+					// a serializable value set in code still gets its own nested fields from the scene
+					Type t = current.GetType();
+					if (t.IsClass && t.IsSerializable && t != typeof(string) && !t.IsArray && !IsSceneObjectType(t) && !(current is System.Collections.IList))
+						FillObject(current, t, owner, depth + 1);
+					continue;
+				}
 				object v = SceneValue(f.FieldType, f.Name, owner, depth);
 				if (v != null) f.SetValue(target, v);
 			}

@@ -89,9 +89,10 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)_components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _active; } }
+		internal bool _isPrefab;
 		public bool activeInHierarchy
 		{
-			get { return !_destroyed && _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return !_destroyed && !_isPrefab && _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
@@ -228,7 +229,12 @@ namespace UnityEngine
 		}
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
-		public Transform GetChild(int index) { return _children[index]; }
+		/// <summary>The child at the index; as in a scene, blank children up to it when the scene has fewer.</summary>
+		public Transform GetChild(int index)
+		{
+			while (Host.BlankOnDemand && index >= _children.Count && index >= 0) new GameObject("child_" + _children.Count).transform.SetParent(this);
+			return _children[index];
+		}
 
 		/// <summary>The child of that name; as in a scene, a blank child when there is none.</summary>
 		public Transform FindChild(string n)

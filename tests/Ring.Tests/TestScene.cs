@@ -14,6 +14,7 @@ namespace Ring.Tests
 
 		public static void Reset(bool clearData = true)
 		{
+			Host.SendQuit();
 			// the game's background workers run as in the player, outside the test runner's context
 			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			Application.persistentDataPath = DataPath;
@@ -33,6 +34,47 @@ namespace Ring.Tests
 			Host.Step(1f / 30f);
 			return RingAppManager.Instance;
 		}
+
+		/// <summary>The example's ring scene, woken; <paramref name="prepare"/> may set the loaded profile (a saved game) before the first frame.</summary>
+		public static NumberRing StartRing(System.Action<TALVEFEN.Ring.RingUserProfile> prepare = null)
+		{
+			Host.BeginLoad();
+			Scenes.Load("ring", new string[0]);
+			Host.EndLoad();
+			if (prepare != null) prepare(RingAppManager.Instance.SelectedUserProfile);
+			Host.Step(1f / 30f);
+			Commands.Settle();
+			return (NumberRing)Scenes.Board;
+		}
+
+		/// <summary>A saved game on the profile: the rings' numbers (0: empty), the outer ring turning, tutorial seen.</summary>
+		public static void SavedBoard(TALVEFEN.Ring.RingUserProfile profile, int[] outer, int[] inner, string score = "0")
+		{
+			int[] board = new int[16];
+			outer.CopyTo(board, 0);
+			inner.CopyTo(board, 8);
+			profile.RingState = new[] { new VelveNo.Curious.Ring.RingState(board, 0, 0, false, true, RingMove.NONE, 0f, 0) };
+			profile.TurnExternal = true;
+			profile.HelpShown = true;
+			profile.IsGameOver = false;
+			profile.Score = score;
+			profile.ExternalIntArr = System.Array.ConvertAll(outer, n => n == 0 ? -1 : n);
+			profile.InternalIntArr = System.Array.ConvertAll(inner, n => n == 0 ? -1 : n);
+			profile.ExternalOrderArr = Free(outer);
+			profile.ExternalOrderArrCount = profile.ExternalOrderArr.Length;
+			profile.InternalOrderArr = Free(inner);
+			profile.InternalOrderArrCount = profile.InternalOrderArr.Length;
+		}
+
+		static int[] Free(int[] ring)
+		{
+			System.Collections.Generic.List<int> free = new System.Collections.Generic.List<int>();
+			for (int i = 0; i < ring.Length; i++) if (ring[i] == 0) free.Add(i);
+			return free.ToArray();
+		}
+
+		/// <summary>Runs an example command (turn cw, flip up, tap Name ...).</summary>
+		public static void Do(string command) { Commands.Run(command.Split(' ')); }
 
 		/// <summary>The app quits; a new process starts on the same data folder.</summary>
 		public static RingAppManager Restart()

@@ -139,6 +139,7 @@ public class NumberRing: RingBase {
 
 		#region MOVE_INTI
 		case GameState.MOVE_INTI:
+			_isFirstInputReceived = true;
 			// First Move: set timestamp for statistic
 			if (_appMgr.SelectedUserProfile.FirstMoveGameTimestamp == "")
 			{

@@ -1,0 +1,122 @@
+// The example's commands: each becomes the touches or keys a player would make, then frames run until
+// the board waits for input again.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using VelveNo.Curious.Ring;
+
+public static class Commands
+{
+	public static bool Run(string[] words)
+	{
+		switch (words[0])
+		{
+			case "show":
+				foreach (KeyValuePair<string, string> t in Host.VisibleTexts()) Console.WriteLine(t.Key + " = " + t.Value.Replace("\n", "\\n"));
+				return true;
+			case "wait":
+				Program.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+				return true;
+			case "pause":
+				Host.SendPause(true);
+				Program.Wait(Program.Frame);
+				return true;
+			case "resume":
+				Host.SendPause(false);
+				Program.Wait(Program.Frame);
+				return true;
+			case "log":
+				string[] lines = Debug.Lines;
+				foreach (string l in lines.Skip(Math.Max(0, lines.Length - (words.Length > 1 ? int.Parse(words[1]) : 20)))) Console.WriteLine(l);
+				return true;
+			case "state":
+				if (Scenes.Board != null) Console.WriteLine("board: " + Scenes.Board._gameState + ", input " + Scenes.Board._inputState + ", tutorial " + Scenes.Board._tutorialState + ", timeScale " + Time.timeScale + " merge/flip end " + Scenes.Board._mergeEnd + "/" + Scenes.Board._flipEnd);
+				return true;
+			case "key":
+				Input.QueueKeys((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+				break;
+			case "tap":
+				Vector3 p = ScreenPointOf(words[1]);
+				Input.QueueTouches(Touch(TouchPhase.Began, p));
+				Input.QueueTouches(Touch(TouchPhase.Ended, p));
+				break;
+			case "turn":
+				Turn(words[1] == "cw" ? -1 : 1, words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 40f);
+				break;
+			case "flip":
+				Flip(words[1]);
+				break;
+			default:
+				return false;
+		}
+		Settle();
+		return true;
+	}
+
+	static Touch Touch(TouchPhase phase, Vector3 p) { return new Touch { phase = phase, position = p, fingerId = 0, tapCount = 1 }; }
+
+	/// <summary>The screen point of an active target with a collider, seen by an enabled camera that hits it.</summary>
+	static Vector3 ScreenPointOf(string name)
+	{
+		Collider target = Host.FindAll<Collider>().FirstOrDefault(c => c.name == name && c.enabled && c.gameObject.activeInHierarchy);
+		if (target == null) throw new Exception("no active target " + name);
+		foreach (Camera cam in Host.ActiveCameras().OrderByDescending(c => c.tag == "MainCamera"))
+		{
+			Vector3 p = cam.WorldToScreenPoint(target.transform.position);
+			RaycastHit hit;
+			bool onScreen = p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+			if (onScreen && Physics.Raycast(cam.ScreenPointToRay(p), out hit) && hit.collider == target) return new Vector3(p.x, p.y, 0);
+		}
+		throw new Exception(name + " is not on screen");
+	}
+
+	/// <summary>A drag along the outer ring: -1 clockwise, +1 anticlockwise, by the given degrees in steps of 10.</summary>
+	static void Turn(int direction, float degrees)
+	{
+		Vector3 centre = Camera.main.WorldToScreenPoint(Scenes.Board._externalRing.position);
+		float radius = Camera.main.WorldToScreenPoint(Scenes.Board._externalRing.position + new Vector3(2.5f, 0, 0)).x - centre.x;
+		Func<float, Vector3> at = deg => centre + new Vector3(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad), 0) * radius;
+		Input.QueueTouches(Touch(TouchPhase.Began, at(90)));
+		for (float d = Mathf.Min(10f, degrees); d <= degrees; d += 10f) Input.QueueTouches(Touch(TouchPhase.Moved, at(90 + direction * d)));
+		Input.QueueTouches(Touch(TouchPhase.Ended, at(90 + direction * degrees)));
+	}
+
+	/// <summary>Press the centre, hold outside it towards the direction (up, down, left, right), release there;
+	/// "centre" releases where it was pressed.</summary>
+	static void Flip(string direction)
+	{
+		float deg = direction == "up" ? 90 : direction == "down" ? -90 : direction == "left" ? 180 : 0;
+		Vector3 centre = Camera.main.WorldToScreenPoint(Scenes.Board._externalRing.position);
+		Vector3 outside = centre + new Vector3(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad), 0) * (direction == "centre" ? 0f : 100f);
+		Input.QueueTouches(Touch(TouchPhase.Began, centre));
+		for (int i = 0; i < 3; i++) Input.QueueTouches(Touch(TouchPhase.Moved, outside));
+		Input.QueueTouches(Touch(TouchPhase.Ended, outside));
+	}
+
+	static bool Idle()
+	{
+		RingBase b = Scenes.Board;
+		if (b == null) return true;
+		switch (b._gameState)
+		{
+			case GameState.WAIT_FOR_INPUT: return b._inputState == InputState.NoInput;
+			case GameState.END: case GameState.REPORT: case GameState.PAUSE: case GameState.ACHIEVEMENT: case GameState.WIN: return true;
+			case GameState.TUTORIAL: return b._tutorialState == TutorialState.TUTORIAL_WAIT_FOR_INPUT;
+		}
+		return false;
+	}
+
+	/// <summary>Plays the queued input, then runs frames until the board has waited for input for a few frames (10 s at most).</summary>
+	public static void Settle()
+	{
+		while (Input.Pending) Host.Step(Program.Frame);
+		int idle = 0;
+		for (float t = 0; t < 10f && idle < 5; t += Program.Frame)
+		{
+			Host.Step(Program.Frame);
+			idle = Idle() ? idle + 1 : 0;
+		}
+	}
+}

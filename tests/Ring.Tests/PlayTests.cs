@@ -1,0 +1,116 @@
+using System.Linq;
+using TALVEFEN.Ring;
+using UnityEngine;
+using VelveNo.Curious.Ring;
+using Xunit;
+
+namespace Ring.Tests
+{
+	/// <summary>The number game played through the example's ring scene, as a player's touches reach it.</summary>
+	public class PlayTests
+	{
+		static RingUserProfile Profile { get { return RingAppManager.Instance.SelectedUserProfile; } }
+
+		static int[] Board()
+		{
+			return Profile.ExternalIntArr.Concat(Profile.InternalIntArr).Select(n => n < 0 ? 0 : n).ToArray();
+		}
+
+		static string Shown(string path)
+		{
+			return Host.VisibleTexts().Where(t => t.Key == path).Select(t => t.Value).FirstOrDefault();
+		}
+
+		[Fact]
+		public void TurnMergeScoreNewTileThenFlip()
+		{
+			TestScene.Reset();
+			Random.InitState(7);
+			NumberRing board = TestScene.StartRing(p => TestScene.SavedBoard(p, new[] { 2, 0, 0, 0, 0, 0, 0, 0 }, new[] { 0, 2, 0, 0, 0, 0, 0, 0 }));
+			Assert.Equal(GameState.WAIT_FOR_INPUT, board._gameState);
+
+			TestScene.Do("turn cw");
+			RingState turn = Profile.RingState.Last();
+			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, turn.UsedMove);
+			Assert.Equal(1, turn.MergeCount);
+			Assert.Equal("4", Profile.Score);
+			Assert.Equal("4", Shown("NumberRing/Score"));
+			int[] afterTurn = Board();
+			Assert.Equal(4, afterTurn[1]);
+			Assert.Equal(2, afterTurn.Count(n => n > 0));	// the merged 4 and a new tile
+			Assert.Contains(afterTurn.Where((n, i) => i != 1), n => n == 2 || n == 4);
+
+			TestScene.Do("flip up");
+			RingState flip = Profile.RingState.Last();
+			Assert.Equal(RingMove.FLIP_UP, flip.UsedMove);
+			Assert.Equal(afterTurn, flip.PreMoveState);
+			foreach (int c in new[] { 0, 3, 5 })
+			{
+				Assert.Equal(afterTurn[c], flip.PreMergeState[c + 8]);
+				Assert.Equal(afterTurn[c + 8], flip.PreMergeState[c]);
+			}
+			Assert.Equal(flip.PreAddState.Count(n => n > 0) + 1, Board().Count(n => n > 0));
+			Host.SendQuit();
+		}
+
+		[Fact]
+		public void AFullBoardEndsTheGameKeepsItAndTheReportLeadsToANewRound()
+		{
+			TestScene.Reset();
+			NumberRing board = TestScene.StartRing(p => TestScene.SavedBoard(p,
+				new[] { 2, 4, 8, 16, 32, 64, 128, 256 }, new[] { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 }, "100"));
+
+			TestScene.Do("flip up");
+			Assert.Equal(1, Profile.PlayHistoryCount);
+			RingPlayHistoryItemProxy item = (RingPlayHistoryItemProxy)Profile.PlayHistory[0];
+			Assert.Equal(1, item.OffFlipUp);
+			Assert.Equal(1, item.TotalNumOfMove);
+			Assert.Equal("100", item.Score);
+			Assert.Contains(item.RingState, st => st.UsedMove == RingMove.FLIP_UP);
+
+			TestScene.Do("wait 2");
+			Assert.Equal(GameState.REPORT, board._gameState);
+			TestScene.Do("tap cancel");
+			Assert.Equal(GameState.WAIT_FOR_INPUT, board._gameState);
+			Assert.Equal(2, Board().Count(n => n > 0));
+			Assert.Equal("0", Shown("NumberRing/Score"));
+
+			RingAppManager app = TestScene.Restart();
+			Assert.Single(app.historyList);
+			RingPlayHistoryItemProxy kept;
+			Assert.True(app.SelectedUserProfile.TryGetCompleteOrLoadedPlayHistoryItemProxy(0, out kept));
+			Assert.Equal(1, kept.OffFlipUp);
+			Host.SendQuit();
+		}
+
+		[Fact]
+		public void TheBoardIsSavedAfterEveryMoveAndComesBackAfterARestart()
+		{
+			TestScene.Reset();
+			TestScene.StartRing(p => TestScene.SavedBoard(p, new[] { 2, 0, 0, 0, 0, 0, 0, 0 }, new[] { 0, 2, 0, 0, 0, 0, 0, 0 }));
+			TestScene.Do("turn cw");
+			int[] played = Board();
+			var shown = Host.VisibleTexts().Where(t => t.Key.StartsWith("NumberRing/")).Select(t => t.Value).OrderBy(v => v).ToList();
+
+			Host.SendQuit();
+			TestScene.Reset(false);
+			TestScene.StartRing();
+			Assert.Equal(played, Board());
+			Assert.Equal(shown, Host.VisibleTexts().Where(t => t.Key.StartsWith("NumberRing/")).Select(t => t.Value).OrderBy(v => v).ToList());
+			Assert.Equal("4", Shown("NumberRing/Score"));
+			Host.SendQuit();
+		}
+
+		[Fact]
+		public void AutoPlayNextPlaysTheSuggestedMove()
+		{
+			TestScene.Reset();
+			NumberRing board = TestScene.StartRing(p => TestScene.SavedBoard(p, new[] { 2, 0, 0, 0, 0, 0, 0, 0 }, new[] { 0, 2, 0, 0, 0, 0, 0, 0 }));
+			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, board._moveInspector.TargetMove.RingMove);
+			TestScene.Do("tap AutoPlay_Next");
+			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, Profile.RingState.Last().UsedMove);
+			Assert.Equal("4", Profile.Score);
+			Host.SendQuit();
+		}
+	}
+}
