@@ -42,6 +42,9 @@ public static class Commands
 				Input.QueueTouches(Touch(TouchPhase.Began, p));
 				Input.QueueTouches(Touch(TouchPhase.Ended, p));
 				break;
+			case "drag":
+				Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+				break;
 			case "turn":
 				Turn(words[1] == "cw" ? -1 : 1, words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 40f);
 				break;
@@ -70,6 +73,18 @@ public static class Commands
 			if (onScreen && Physics.Raycast(cam.ScreenPointToRay(p), out hit) && hit.collider == target) return new Vector3(p.x, p.y, 0);
 		}
 		throw new Exception(name + " is not on screen");
+	}
+
+	/// <summary>Drags a slider's knob to a percentage of its track (0 to 100).</summary>
+	static void Drag(string slider, float percent)
+	{
+		Amidakuji_Component_slider s = Host.FindAll<Amidakuji_Component_slider>().First(x => x.name == slider && x.gameObject.activeInHierarchy);
+		Camera cam = Host.ActiveCameras().First(c => c.name == "MenuCamera");
+		Vector3 from = cam.WorldToScreenPoint(s._knob.position);
+		Vector3 to = cam.WorldToScreenPoint(s.transform.TransformPoint(new Vector3((percent / 100f - 0.5f) * s._length, 0, 0)));
+		Input.QueueTouches(Touch(TouchPhase.Began, from));
+		Input.QueueTouches(Touch(TouchPhase.Moved, (from + to) * 0.5f));
+		Input.QueueTouches(Touch(TouchPhase.Ended, to));
 	}
 
 	/// <summary>A drag along the outer ring: -1 clockwise, +1 anticlockwise, by the given degrees in steps of 10.</summary>

@@ -121,9 +121,62 @@ public static class Scenes
 		return report;
 	}
 
+	static Amidakuji_Component_button Button(string name, Transform parent, float x, float y, string handler)
+	{
+		Amidakuji_Component_button b = Target(name, parent, x, y, 5, 3, 1).AddComponent<Amidakuji_Component_button>();
+		b.handler = handler;
+		return b;
+	}
+
+	static Amidakuji_Component_slider Slider(string name, Transform parent, float y)
+	{
+		Amidakuji_Component_slider slider = Target(name, parent, 0, y, 5, 4, 0.6f).AddComponent<Amidakuji_Component_slider>();
+		slider._length = 1f;	// the track is the slider's own width (scale 4)
+		slider._knob = Object("knob", slider.transform).transform;
+		return slider;
+	}
+
+	/// <summary>The pause menu: its pages side by side (the menu camera moves between them), buttons that
+	/// broadcast their handler, the back and close buttons riding on the camera.</summary>
+	static void PauseMenu(Transform board, Transform menuButton)
+	{
+		GameObject g = Object("PauseMenu", board);
+		RingMenu menu = g.AddComponent<RingMenu>();
+		menu._menuOfGameBoard = menuButton;
+		menu._menuCamera = Camera("MenuCamera", g.transform, -90, "Untagged");
+		menu._menuCamera.transform.localPosition = new Vector3(-90, 0, 0);
+		menu._btnCloseMenuTransform = Button("Close", menu._menuCamera.transform, 0, 0, "UnPause").transform;
+		menu._btnBackTransform = Button("Back", menu._menuCamera.transform, 0, 6.5f, "Back").transform;
+		menu._verticalButtonsSpacing = 1.5f;
+
+		Transform main = Object("MainPage", g.transform, -90).transform;
+		string[] mainHandlers = { "NewGameMenu", "Battle", "ShowPauseSetting", "ShowReport", "ShowPauseInfo", "ShowTutorial", "EndTutorial" };
+		menu._verticalButtonsMain = mainHandlers.Select((h, i) => Button(h, main, 0, 4.5f - 1.5f * i, h).transform).ToArray();
+		Button("ShowPauseCollection", main, -3, -6, "ShowPauseCollection");
+		Button("Exit", main, 3, -6, "Exit");
+
+		Transform newGame = Object("NewGamePage", g.transform, -120).transform;
+		Button("NewGame", newGame, 0, 5, "NewGame");
+		int[] minutes = { 1, 2, 3, 5, 7, 10, 15, 20, 30 };
+		for (int i = 0; i < minutes.Length; i++) Button("LimitedTime_" + minutes[i], newGame, i % 2 == 0 ? -2 : 2, 3.5f - 1.5f * (i / 2), "LimitedTime_" + minutes[i]);
+		menu._limitedTimeForm = Object("LimitedTimeForm", newGame, 0, -5);
+		menu._limitedTimeQuad = Target("LimitedTimeQuad", menu._limitedTimeForm.transform, 0, 0, 5, 4, 1).transform;
+
+		Transform battle = Object("BattlePage", g.transform, 60).transform;
+		menu._verticalButtonsBattle = new[] { Button("Multiplayer", battle, 0, 4.5f, "Multiplayer").transform, Button("MultiplayerOnline", battle, 0, 3f, "MultiplayerOnline").transform };
+
+		Transform setting = Object("SettingPage", g.transform, -30).transform;
+		menu._settingTransform = setting;
+		menu._sliderSound = Slider("SoundSlider", setting, 3);
+		menu._sliderMusic = Slider("MusicSlider", setting, 1);
+
+		menu._helpSlidingImage = Object("HelpPage", g.transform, 0).AddComponent<Amidakuji_Component_slidingPage>();
+		menu._infoSlidingText = Object("InfoPage", g.transform, 30).AddComponent<Amidakuji_Component_slidingPage>();
+		menu.versionTextMesh = Text("Version", main, 0, -7.5f, "");
+	}
+
 	static void Ring()
 	{
-		Camera("Main Camera", null, 0, "MainCamera");
 		Object("RingAppManager", null).AddComponent<RingAppManager>();
 		GameObject feedback = Object("Feedback", null);
 		feedback.tag = "feedback";
@@ -132,7 +185,10 @@ public static class Scenes
 		GameObject root = Object("NumberRing", null, 0, 1, 0);
 		NumberRing board = root.AddComponent<NumberRing>();
 		Board = board;
-		board._gameCamera = Camera("GameCamera", root.transform, 0, "Untagged");
+		board._gameCamera = Camera("GameCamera", root.transform, 0, "MainCamera");
+		board._displayTransform = Object("Display", root.transform).transform;
+		board._topLeftTransform = Object("TopLeft", board._displayTransform).transform;
+		board._topRightTransform = Object("TopRight", board._displayTransform).transform;
 		board._numberColor = new Color(1, 1, 1, 0);
 		board._externalRing = Disc("ExternalRing", root.transform, 3f);
 		board._internalRing = Disc("InternalRing", root.transform, 2f);
@@ -149,7 +205,7 @@ public static class Scenes
 
 		board._inputDetector = Target("InputDetector", root.transform, 0, 0, 0, 7, 7).transform;
 		board._flipButton = Target("Flip", root.transform, 0, 0, -1, 1.2f, 1.2f).transform;
-		Target("Menu", root.transform, -3.5f, 5.5f, -1, 1.5f, 1);
+		Transform menuButton = Target("Menu", board._topLeftTransform, 1f, 5.5f, -1, 1.5f, 1).transform;
 		board._shareTransform = Target("Share", root.transform, -1.5f, 5.5f, -1, 1.5f, 1).transform;
 		board._leaderboardBtn = Target("Leaderboard", root.transform, 3.5f, 5.5f, -1, 1.5f, 1).transform;
 		board._footer = Target("Footer", root.transform, 0, -8, -1, 8, 1).transform;
@@ -164,8 +220,7 @@ public static class Scenes
 		Target("AutoPlay_Next", autoPlay.transform, 0, 0, 0, 2, 1);
 		Target("AutoPlay_Stop", autoPlay.transform, 2.5f, 0, 0, 2, 1);
 
-		GameObject menu = Object("PauseMenu", root.transform);
-		menu.AddComponent<RingMenu>();
+		PauseMenu(root.transform, menuButton);
 		board._ringReport = Report();
 		Object("ReportSubmission", null, 300, 0).AddComponent<RingReportSubmission>();
 		board._tutorialItem = Object("Tutorial", root.transform).AddComponent<TutorialItem>();

@@ -189,12 +189,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Live())
 				if (!b._started && b.enabled) { b._started = true; Call(b, "Start"); }
 			foreach (MonoBehaviour b in Live()) if (b._started && b.enabled) Call(b, "Update");
-			foreach (MonoBehaviour b in Live().ToArray())
+			foreach (MonoBehaviour b in Live())
 				foreach (Coroutine c in b._coroutines.ToArray()) if (Ready(c)) Resume(c);
 			foreach (MonoBehaviour b in Live()) if (b._started && b.enabled) Call(b, "LateUpdate");
 			GUI.BeginFrame();
 			foreach (MonoBehaviour b in Live()) if (b._started && b.enabled) Call(b, "OnGUI");
-			foreach (MonoBehaviour b in Live().ToArray())
+			foreach (MonoBehaviour b in Live())
 				foreach (Coroutine c in b._coroutines.ToArray()) if (c._waitFor is WaitForEndOfFrame && !c._done) Resume(c);
 			ProcessDestroyQueue();
 			Input.EndFrame();
@@ -206,9 +206,10 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-6f; t += deltaTime) Step(deltaTime);
 		}
 
-		static IEnumerable<MonoBehaviour> Live()
+		/// <summary>The scripts running at the start of a phase (one activated during it waits for the next frame).</summary>
+		static MonoBehaviour[] Live()
 		{
-			return _behaviours.ToArray().Where(b => !b._destroyed && b._awoken && b.gameObject.activeInHierarchy);
+			return _behaviours.Where(b => !b._destroyed && b._awoken && b.gameObject.activeInHierarchy).ToArray();
 		}
 
 		/// <summary>OnApplicationPause(paused) to every script, as the device sends it.</summary>
