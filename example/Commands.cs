@@ -90,12 +90,16 @@ public static class Commands
 	/// <summary>A drag along the outer ring: -1 clockwise, +1 anticlockwise, by the given degrees in steps of 10.</summary>
 	static void Turn(int direction, float degrees)
 	{
+		// the arc starts over the input area (in a battle it is the half of the player whose turn it is)
 		Vector3 centre = Camera.main.WorldToScreenPoint(Scenes.Board._externalRing.position);
-		float radius = Camera.main.WorldToScreenPoint(Scenes.Board._externalRing.position + new Vector3(2.5f, 0, 0)).x - centre.x;
+		Vector3 area = Camera.main.WorldToScreenPoint(Scenes.Board._inputDetector.position) - centre;
+		float unit = Camera.main.WorldToScreenPoint(Scenes.Board._externalRing.position + new Vector3(1, 0, 0)).x - centre.x;
+		float radius = Mathf.Max(area.magnitude, 2.5f * unit);
+		float start = area.magnitude < unit ? 90f : Mathf.Atan2(area.y, area.x) * Mathf.Rad2Deg;
 		Func<float, Vector3> at = deg => centre + new Vector3(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad), 0) * radius;
-		Input.QueueTouches(Touch(TouchPhase.Began, at(90)));
-		for (float d = Mathf.Min(10f, degrees); d <= degrees; d += 10f) Input.QueueTouches(Touch(TouchPhase.Moved, at(90 + direction * d)));
-		Input.QueueTouches(Touch(TouchPhase.Ended, at(90 + direction * degrees)));
+		Input.QueueTouches(Touch(TouchPhase.Began, at(start)));
+		for (float d = Mathf.Min(10f, degrees); d <= degrees; d += 10f) Input.QueueTouches(Touch(TouchPhase.Moved, at(start + direction * d)));
+		Input.QueueTouches(Touch(TouchPhase.Ended, at(start + direction * degrees)));
 	}
 
 	/// <summary>Press the centre, hold outside it towards the direction (up, down, left, right), release there;
@@ -128,7 +132,7 @@ public static class Commands
 	{
 		while (Input.Pending) Host.Step(Program.Frame);
 		int idle = 0;
-		for (float t = 0; t < 10f && idle < 5; t += Program.Frame)
+		for (float t = 0; t < 30f && idle < 5; t += Program.Frame)
 		{
 			Host.Step(Program.Frame);
 			idle = Idle() ? idle + 1 : 0;

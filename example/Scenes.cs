@@ -106,6 +106,7 @@ public static class Scenes
 		GameObject g = Object("Report", null, 200, 0);
 		RingReport report = g.AddComponent<RingReport>();
 		report._reportCamera = Camera("ReportCamera", g.transform, 0, "Untagged");
+		report._reportCamera.enabled = false;
 		report._cancelReport = Target("cancel", g.transform, 3, 7, 0, 1.5f, 1).transform;
 		report._clockScale = 10f;	// seconds of response time for a full clock
 		report._goodTimeBadTimeRatioBar = Labels("RatioBar", g.transform, 8).Select(t => t.transform).ToArray();
@@ -150,9 +151,12 @@ public static class Scenes
 		menu._verticalButtonsSpacing = 1.5f;
 
 		Transform main = Object("MainPage", g.transform, -90).transform;
+		// with online battle RingMenu.Start stacks [5] (tutorial, or [6] end tutorial) on [4]: [4] lies behind
 		string[] mainHandlers = { "NewGameMenu", "Battle", "ShowPauseSetting", "ShowReport", "ShowPauseInfo", "ShowTutorial", "EndTutorial" };
 		menu._verticalButtonsMain = mainHandlers.Select((h, i) => Button(h, main, 0, 4.5f - 1.5f * i, h).transform).ToArray();
-		Button("ShowPauseCollection", main, -3, -6, "ShowPauseCollection");
+		menu._verticalButtonsMain[4].localPosition += new Vector3(0, 0, 0.5f);
+		Button("Info", main, -3, -6, "ShowPauseInfo");
+		Button("Collection", main, 0, -6, "ShowPauseCollection");
 		Button("Exit", main, 3, -6, "Exit");
 
 		Transform newGame = Object("NewGamePage", g.transform, -120).transform;
@@ -222,8 +226,13 @@ public static class Scenes
 
 		PauseMenu(root.transform, menuButton);
 		board._ringReport = Report();
-		Object("ReportSubmission", null, 300, 0).AddComponent<RingReportSubmission>();
+		RingReportSubmission submission = Object("ReportSubmission", null, 300, 0).AddComponent<RingReportSubmission>();
+		submission._submissionCamera = Camera("SubmissionCamera", submission.transform, 0, "Untagged");
+		submission._submissionCamera.enabled = false;
 		board._tutorialItem = Object("Tutorial", root.transform).AddComponent<TutorialItem>();
+		GameObject endPlane = Target("TutorialEndPlane", board._tutorialItem.transform, 0, 0, -3, 9, 16);
+		endPlane.SetActive(false);
+		board._tutorialItem._tutorialEndPlane = endPlane.transform;
 		board._moveInspector = Object("MoveInspector", root.transform).AddComponent<MoveInspector>();
 		ThemeSelector themes = root.AddComponent<ThemeSelector>();
 		themes._gameboard = board;

@@ -3431,6 +3431,8 @@ public class RingBase : MonoBehaviour
             _ringReport.ShowReport();
 			_gameState = GameState.REPORT;
 		}
+		else
+			_gameOverNewGameDetect.gameObject.SetActive(true);
 
 	}
 	#endregion
