@@ -173,6 +173,9 @@ public static class Scenes
 		menu._settingTransform = setting;
 		menu._sliderSound = Slider("SoundSlider", setting, 3);
 		menu._sliderMusic = Slider("MusicSlider", setting, 1);
+		menu._toggleTurnExternal = Target("TurnRing", setting, 0, -1, 5, 3, 1).transform;
+		menu._toggleSplitPortrait = Target("SplitPortrait", Object("Split_Setting", setting).transform, 0, -2.5f, 5, 3, 1).transform;
+		menu._toggleIsSplit = Target("Split", setting, 0, -4, 5, 3, 1).transform;
 
 		menu._helpSlidingImage = Object("HelpPage", g.transform, 0).AddComponent<Amidakuji_Component_slidingPage>();
 		menu._infoSlidingText = Object("InfoPage", g.transform, 30).AddComponent<Amidakuji_Component_slidingPage>();

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The pause menu: pages laid out side by side and shown by moving the menu camera; a tap on a button
-/// broadcasts its handler; the sound and music sliders set the volumes kept in Master.
+/// broadcasts its handler; on the settings page the sound and music sliders set the volumes kept in
+/// Master, and the toggles switch the profile's turning ring and battle split screen.
 /// </summary>
 public class Nav_PauseMenu : MonoBehaviour
 {
@@ -22,6 +23,9 @@ public class Nav_PauseMenu : MonoBehaviour
 	public bool _SetActiveBool = true;
 	public Page _dynCurrentPage = Page.MAIN;
 	public Amidakuji_Component_slider _dynSelectedSlider;
+	public Transform _toggleTurnExternal;
+	public Transform _toggleSplitPortrait;
+	public Transform _toggleIsSplit;
 
 	// menu camera x of each page
 	public const int CAMERA_X_COLLECTION = -60;
@@ -204,6 +208,17 @@ public class Nav_PauseMenu : MonoBehaviour
 		}
 	}
 
+	/// <summary>Switches the profile setting of a settings toggle; kept when the settings page is left.</summary>
+	bool Toggle(Transform toggle)
+	{
+		TALVEFEN.Ring.RingUserProfile profile = _appMgr.DataMgr.SelectedUserProfile;
+		if (toggle == _toggleTurnExternal) profile.TurnExternal = !profile.TurnExternal;
+		else if (toggle == _toggleSplitPortrait) profile.SplitPortrait = !profile.SplitPortrait;
+		else if (toggle == _toggleIsSplit) profile.IsSplit = !profile.IsSplit;
+		else return false;
+		return true;
+	}
+
 	public void EndDragging(Vector3 screenPos)
 	{
 		if (_dynSelectedSlider != null)
@@ -214,6 +229,7 @@ public class Nav_PauseMenu : MonoBehaviour
 		}
 		Collider hit = HitTest(screenPos);
 		if (hit == null) return;
+		if (_dynCurrentPage == Page.SETTING && Toggle(hit.transform)) return;
 		Amidakuji_Component_button button = Find<Amidakuji_Component_button>(hit);
 		if (button != null)
 		{
