@@ -15,6 +15,8 @@ public static class Commands
 		{
 			case "show":
 				foreach (KeyValuePair<string, string> t in Host.VisibleTexts()) Console.WriteLine(t.Key + " = " + t.Value.Replace("\n", "\\n"));
+				List<KeyValuePair<Rect, string>> controls = GUI.Controls;
+				for (int i = 0; i < controls.Count; i++) Console.WriteLine("text field " + i + " " + controls[i].Key + " = " + controls[i].Value);
 				return true;
 			case "wait":
 				Program.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
@@ -42,6 +44,12 @@ public static class Commands
 				Input.QueueTouches(Touch(TouchPhase.Began, p));
 				Input.QueueTouches(Touch(TouchPhase.Ended, p));
 				break;
+			case "type":
+				GUI.Type(int.Parse(words[1]), string.Join(" ", words.Skip(2)).Replace("\\n", "\n"));
+				break;
+			case "swipe":
+				Swipe(words[1] == "left" ? -1 : 1);
+				break;
 			case "drag":
 				Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
 				break;
@@ -67,12 +75,21 @@ public static class Commands
 		if (target == null) throw new Exception("no active target " + name);
 		foreach (Camera cam in Host.ActiveCameras().OrderByDescending(c => c.tag == "MainCamera"))
 		{
+			// the target's centre, or the nearest point of it on the screen's edge
 			Vector3 p = cam.WorldToScreenPoint(target.transform.position);
+			p = new Vector3(Mathf.Clamp(p.x, 1, Screen.width - 1), Mathf.Clamp(p.y, 1, Screen.height - 1), 0);
 			RaycastHit hit;
-			bool onScreen = p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
-			if (onScreen && Physics.Raycast(cam.ScreenPointToRay(p), out hit) && hit.collider == target) return new Vector3(p.x, p.y, 0);
+			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit) && hit.collider == target) return p;
 		}
 		throw new Exception(name + " is not on screen");
+	}
+
+	/// <summary>A quick horizontal swipe across the middle of the screen.</summary>
+	static void Swipe(int direction)
+	{
+		Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		for (int i = 0; i <= 4; i++)
+			Input.QueueTouches(Touch(i == 0 ? TouchPhase.Began : i == 4 ? TouchPhase.Ended : TouchPhase.Moved, centre + new Vector3(direction * 60f * i, 0, 0)));
 	}
 
 	/// <summary>Drags a slider's knob to a percentage of its track (0 to 100).</summary>
@@ -121,7 +138,8 @@ public static class Commands
 		switch (b._gameState)
 		{
 			case GameState.WAIT_FOR_INPUT: return b._inputState == InputState.NoInput;
-			case GameState.END: case GameState.REPORT: case GameState.PAUSE: case GameState.ACHIEVEMENT: case GameState.WIN: return true;
+			case GameState.PAUSE: return b._pauseMenu._menuCamera.enabled;	// not while the menu loads the report
+			case GameState.END: case GameState.REPORT: case GameState.ACHIEVEMENT: case GameState.WIN: return true;
 			case GameState.TUTORIAL: return b._tutorialState == TutorialState.TUTORIAL_WAIT_FOR_INPUT;
 		}
 		return false;

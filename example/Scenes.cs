@@ -108,6 +108,18 @@ public static class Scenes
 		report._reportCamera = Camera("ReportCamera", g.transform, 0, "Untagged");
 		report._reportCamera.enabled = false;
 		report._cancelReport = Target("cancel", g.transform, 3, 7, 0, 1.5f, 1).transform;
+		report._textMeshPlayHistoryIndex = Text("historyIndex", g.transform, 0, 6.5f, "");
+		report._buttonPre = Target("previous", Object("PreGroup", g.transform, -3.5f, 5.8f).transform, 0, 0, 0, 1, 1).transform;
+		report._buttonNext = Target("next", Object("NextGroup", g.transform, 3.5f, 5.8f).transform, 0, 0, 0, 1, 1).transform;
+		report._buttonTopAveRT = Target("averageRT", g.transform, -2, 5, 0, 2, 0.8f).transform;
+		report._buttonTopCount = Target("count", g.transform, 2, 5, 0, 2, 0.8f).transform;
+		report._buttonLastTime = Target("lastGame", g.transform, -2, 4, 0, 2, 0.8f).transform;
+		report._buttonAllTime = Target("allTime", g.transform, 2, 4, 0, 2, 0.8f).transform;
+		report._buttonZoomOut = Target("zoomOut", g.transform, -3.5f, -7, 0, 1, 0.8f).transform;
+		report._buttonZoomIn = Target("zoomIn", g.transform, -2.2f, -7, 0, 1, 0.8f).transform;
+		report._reportSubmitButton = Target("submit", g.transform, 2, -7, 0, 2, 0.8f).transform;
+		report._reportResubmitButton = Target("resubmit", g.transform, 2, -7, 0, 2, 0.8f).transform;
+		report._textFieldTransform = Target("reference", g.transform, 0, -5.5f, 0, 6, 0.8f).transform;
 		report._clockScale = 10f;	// seconds of response time for a full clock
 		report._goodTimeBadTimeRatioBar = Labels("RatioBar", g.transform, 8).Select(t => t.transform).ToArray();
 		report._recognizePatternBalls = Labels("PatternBall", g.transform, 10).Select(t => t.transform).ToArray();

@@ -56,6 +56,8 @@ namespace Ring.Tests
 			profile.RingState = new[] { new VelveNo.Curious.Ring.RingState(board, 0, 0, false, true, RingMove.NONE, 0f, 0) };
 			profile.TurnExternal = true;
 			profile.HelpShown = true;
+			profile.StartGameTimestamp = "2026-12-01 10:00:00.00000";
+			profile.FirstMoveGameTimestamp = "";
 			profile.IsGameOver = false;
 			profile.Score = score;
 			profile.ExternalIntArr = System.Array.ConvertAll(outer, n => n == 0 ? -1 : n);

@@ -1,0 +1,90 @@
+using System.Linq;
+using SimpleJSON;
+using TALVEFEN.Ring;
+using UnityEngine;
+using VelveNo.Curious.Ring;
+using Xunit;
+
+namespace Ring.Tests
+{
+	/// <summary>The report screen (RingReport) after games played in the example's ring scene.</summary>
+	public class ReportTests
+	{
+		static readonly int[] FullOuter = { 2, 4, 8, 16, 32, 64, 128, 256 };
+		static readonly int[] FullInner = { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 };
+
+		static string Shown(string path)
+		{
+			return Host.VisibleTexts().Where(t => t.Key == path).Select(t => t.Value).FirstOrDefault();
+		}
+
+		/// <summary>A game whose one flip fills the board: game over, then the report opens.</summary>
+		static NumberRing PlayOneFlipGame(bool keepData = false)
+		{
+			TestScene.Reset(!keepData);
+			NumberRing board = TestScene.StartRing(p => TestScene.SavedBoard(p, FullOuter, FullInner, "100"));
+			TestScene.Do("flip up");
+			TestScene.Do("wait 2");
+			return board;
+		}
+
+		[Fact]
+		public void TheReportShowsTheRecordedGame()
+		{
+			NumberRing board = PlayOneFlipGame();
+			Assert.Equal(GameState.REPORT, board._gameState);
+			Assert.Equal("100", Shown("Report/_score"));
+			Assert.Equal("1", Shown("Report/_totalMove"));
+			Assert.Equal("0", Shown("Report/_AveMerge"));
+			// move counts: anticlockwise, clockwise, up, right, down, left
+			Assert.Equal(new[] { "0", "0", "1", "0", "0", "0" }, Enumerable.Range(0, 6).Select(i => Shown("Report/_moveCounts_" + i)).ToArray());
+			Assert.Equal("1 / 1", Shown("Report/historyIndex"));
+			// risk response counts turns only: a flip-only game leaves every occupancy at 0
+			Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("0", Shown("Report/TotalRiskResponse_" + i)));
+			Host.SendQuit();
+		}
+
+		[Fact]
+		public void ToJsonParsesBackWithTheGame()
+		{
+			NumberRing board = PlayOneFlipGame();
+			RingUserProfile profile = RingAppManager.Instance.SelectedUserProfile;
+			RingPlayHistoryItemProxy item;
+			Assert.True(profile.TryGetCompleteOrLoadedPlayHistoryItemProxy(0, out item));
+
+			JSONNode json = JSON.Parse("{" + board._ringReport.ToJSON() + "}");
+			Assert.Equal("100", json["score"].Value);
+			Assert.Equal(0, json["reportInternalIndex"].AsInt);
+			Assert.Equal(1, json["flipUp"].AsInt);
+			Assert.Equal(1, json["numOfMove"].AsInt);
+			Assert.False(json["reportInternalSubmittedFlag"].AsBool);
+			Assert.Equal(item.RingStateCount, json["states"].Count);
+			Assert.Contains(Enumerable.Range(0, json["states"].Count), i => json["states"][i]["move"].Value == "FLIP_UP");
+			foreach (string key in new[] { "profileID", "riskResponseRA", "delayGratificationIGI", "willingnessGTI", "hesitationMean", "reportTs", "gameDuration", "aveMergePerMove", "aveResponseTime", "firstMoveTs", "gameOverTs", "version", "ringGameSetting", "deviceInfo" })
+				Assert.True(json[key].Value != "" || json[key].Count > 0, key);
+			Assert.Equal(item.ReportJSON, board._ringReport.ToJSON());
+			Host.SendQuit();
+		}
+
+		[Fact]
+		public void PreviousAndNextPageBetweenTwoReports()
+		{
+			PlayOneFlipGame();
+			Host.SendQuit();
+			PlayOneFlipGame(true);
+			Assert.Equal("2 / 2", Shown("Report/historyIndex"));
+
+			TestScene.Do("tap previous");
+			Assert.Equal("1 / 2", Shown("Report/historyIndex"));
+			TestScene.Do("tap previous");
+			Assert.Equal("1 / 2", Shown("Report/historyIndex"));
+			TestScene.Do("tap next");
+			Assert.Equal("2 / 2", Shown("Report/historyIndex"));
+			TestScene.Do("swipe right");
+			Assert.Equal("1 / 2", Shown("Report/historyIndex"));
+			TestScene.Do("swipe left");
+			Assert.Equal("2 / 2", Shown("Report/historyIndex"));
+			Host.SendQuit();
+		}
+	}
+}
