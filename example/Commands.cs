@@ -73,6 +73,7 @@ public static class Commands
 	{
 		Collider target = Host.FindAll<Collider>().FirstOrDefault(c => c.name == name && c.enabled && c.gameObject.activeInHierarchy);
 		if (target == null) throw new Exception("no active target " + name);
+		string covered = null;
 		foreach (Camera cam in Host.ActiveCameras().OrderByDescending(c => c.tag == "MainCamera"))
 		{
 			// the target's centre, or the nearest point of it on the screen's edge
@@ -80,8 +81,9 @@ public static class Commands
 			p = new Vector3(Mathf.Clamp(p.x, 1, Screen.width - 1), Mathf.Clamp(p.y, 1, Screen.height - 1), 0);
 			RaycastHit hit;
 			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit) && hit.collider == target) return p;
+			if (hit.collider != null && cam.WorldToScreenPoint(target.transform.position) == p) covered = Host.PathOf(hit.collider.transform);
 		}
-		throw new Exception(name + " is not on screen");
+		throw new Exception(name + (covered != null ? " is covered by " + covered : " is not on screen"));
 	}
 
 	/// <summary>A quick horizontal swipe across the middle of the screen.</summary>

@@ -51,7 +51,14 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Runs frames for the given time.</summary>
-	public static void Wait(float seconds) { Host.Run(seconds, Frame); }
+	/// <summary>Runs frames for the given time (each frame also gives the game's background workers 1 ms).</summary>
+	public static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds - 1e-4f; t += Frame)
+		{
+			Host.Step(Frame);
+			System.Threading.Thread.Sleep(1);
+		}
+	}
 }
 

@@ -118,7 +118,9 @@ public static class Scenes
 		report._buttonZoomOut = Target("zoomOut", g.transform, -3.5f, -7, 0, 1, 0.8f).transform;
 		report._buttonZoomIn = Target("zoomIn", g.transform, -2.2f, -7, 0, 1, 0.8f).transform;
 		report._reportSubmitButton = Target("submit", g.transform, 2, -7, 0, 2, 0.8f).transform;
+		Text("label", report._reportSubmitButton, 0, 0, "submit");
 		report._reportResubmitButton = Target("resubmit", g.transform, 2, -7, 0, 2, 0.8f).transform;
+		Text("label", report._reportResubmitButton, 0, 0, "resubmit");
 		report._textFieldTransform = Target("reference", g.transform, 0, -5.5f, 0, 6, 0.8f).transform;
 		report._clockScale = 10f;	// seconds of response time for a full clock
 		report._goodTimeBadTimeRatioBar = Labels("RatioBar", g.transform, 8).Select(t => t.transform).ToArray();
@@ -194,6 +196,28 @@ public static class Scenes
 		menu.versionTextMesh = Text("Version", main, 0, -7.5f, "");
 	}
 
+	/// <summary>The submission form: its own camera far from the board, text fields in order, gender quads,
+	/// submit and cancel, and the space around them (a tap there cancels too).</summary>
+	static void Submission()
+	{
+		GameObject g = Object("ReportSubmission", null, 300, 0);
+		RingReportSubmission form = g.AddComponent<RingReportSubmission>();
+		form._submissionCamera = Camera("SubmissionCamera", g.transform, 0, "Untagged");
+		form._submissionCamera.enabled = false;
+		form._firstNameQuad = Target("firstName", g.transform, 0, 5, 0, 6, 0.8f).transform;
+		form._lastNameQuad = Target("lastName", g.transform, 0, 4, 0, 6, 0.8f).transform;
+		form._dobYearQuad = Target("dobYear", g.transform, -2, 3, 0, 1.8f, 0.8f).transform;
+		form._dobMonthQuad = Target("dobMonth", g.transform, 0, 3, 0, 1.8f, 0.8f).transform;
+		form._dobDayQuad = Target("dobDay", g.transform, 2, 3, 0, 1.8f, 0.8f).transform;
+		form._genderMQuad = Target("genderM", g.transform, -1, 2, 0, 1.5f, 0.8f).transform;
+		form._genderFQuad = Target("genderF", g.transform, 1, 2, 0, 1.5f, 0.8f).transform;
+		form._employerRefQuad = Target("employerRef", g.transform, 0, 1, 0, 6, 0.8f).transform;
+		form._commentQuad = Target("comment", g.transform, 0, -1, 0, 6, 2.5f).transform;
+		form._submitBtn = Target("submitForm", g.transform, -1.5f, -4, 0, 2, 1).transform;
+		form._cancelBtn = Target("cancelForm", g.transform, 1.5f, -4, 0, 2, 1).transform;
+		form._escapeSpace = Target("escape", g.transform, 0, 0, 1, 1, 1).transform;
+	}
+
 	static void Ring()
 	{
 		Object("RingAppManager", null).AddComponent<RingAppManager>();
@@ -240,10 +264,8 @@ public static class Scenes
 		Target("AutoPlay_Stop", autoPlay.transform, 2.5f, 0, 0, 2, 1);
 
 		PauseMenu(root.transform, menuButton);
+		Submission();	// updates before the report, so the tap that opens it is not also a tap on it
 		board._ringReport = Report();
-		RingReportSubmission submission = Object("ReportSubmission", null, 300, 0).AddComponent<RingReportSubmission>();
-		submission._submissionCamera = Camera("SubmissionCamera", submission.transform, 0, "Untagged");
-		submission._submissionCamera.enabled = false;
 		board._tutorialItem = Object("Tutorial", root.transform).AddComponent<TutorialItem>();
 		GameObject endPlane = Target("TutorialEndPlane", board._tutorialItem.transform, 0, 0, -3, 9, 16);
 		endPlane.SetActive(false);
