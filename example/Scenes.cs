@@ -271,6 +271,7 @@ public static class Scenes
 		endPlane.SetActive(false);
 		board._tutorialItem._tutorialEndPlane = endPlane.transform;
 		board._moveInspector = Object("MoveInspector", root.transform).AddComponent<MoveInspector>();
+		Object("Csv", null).AddComponent<RingCsv>();
 		ThemeSelector themes = root.AddComponent<ThemeSelector>();
 		themes._gameboard = board;
 		themes._themes = new ThemeDefinition[0];

@@ -105,7 +105,9 @@ public class RingCsv : MonoBehaviour
             {
                 for(int i = 0; i < itemCount; i++)
                 {
-                    var item = _appMgr.DataMgr.SelectedUserProfile.PlayHistory[i] as TALVEFEN.Ring.RingPlayHistoryItem;
+                    TALVEFEN.Ring.RingPlayHistoryItemProxy proxy;
+                    _appMgr.DataMgr.SelectedUserProfile.TryGetCompleteOrLoadedPlayHistoryItemProxy(i, out proxy);
+                    var item = (TALVEFEN.Ring.RingPlayHistoryItem)proxy;
                     int stateCount = item.RingStateCount;
                     if(stateCount > 0)
                     {
@@ -154,7 +156,9 @@ public class RingCsv : MonoBehaviour
 			
 			using(var csvFile = new CsvFiles.CsvFile<RingCsvClient>(path))
 			{
-					var item = _appMgr.DataMgr.SelectedUserProfile.PlayHistory[itemCount - 1] as TALVEFEN.Ring.RingPlayHistoryItem;
+					TALVEFEN.Ring.RingPlayHistoryItemProxy proxy;
+					_appMgr.DataMgr.SelectedUserProfile.TryGetCompleteOrLoadedPlayHistoryItemProxy(itemCount - 1, out proxy);
+					var item = (TALVEFEN.Ring.RingPlayHistoryItem)proxy;
 					int stateCount = item.RingStateCount;
 					if(stateCount > 0)
 					{
