@@ -39,6 +39,13 @@ public static class Commands
 			case "key":
 				Input.QueueKeys((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 				break;
+			case "inspect":
+				foreach (System.Reflection.FieldInfo f in Scenes.Kitchen.GetType().GetFields()) Console.WriteLine(f.Name + " = " + f.GetValue(Scenes.Kitchen));
+				return true;
+			case "trigger":
+				Host.Call(Scenes.Kitchen, "OnTriggerEnter2D", Host.FindAll<Collider2D>().First(c => c.name == words[1]));
+				break;
+			case "click":
 			case "tap":
 				Vector3 p = ScreenPointOf(words[1]);
 				Input.QueueTouches(Touch(TouchPhase.Began, p));

@@ -44,6 +44,7 @@ public static class Program
 			{
 				Console.WriteLine("error: " + e.Message);
 			}
+			if (Host.RequestedLevel != null) { Console.WriteLine("level " + Host.RequestedLevel + " requested (the host has no other level)"); Host.RequestedLevel = null; }
 			if (Application.Quitting) { Console.WriteLine("the app quit"); break; }
 		}
 		Host.SendQuit();

@@ -8,12 +8,18 @@ using VelveNo.Curious.Ring;
 public static class Scenes
 {
 	public static RingBase Board;
+	/// <summary>The kitchen scene's script.</summary>
+	public static MonoBehaviour Kitchen;
 
 	public static bool Load(string name, string[] args)
 	{
 		switch (name)
 		{
 			case "ring": Ring(); return true;
+			case "halloween": return false;
+			case "demo": Demo(); return true;
+			case "test": Test(); return true;
+			case "kitchen": return args.Length > 0 && KitchenScene(args);
 		}
 		return false;
 	}
@@ -33,6 +39,8 @@ public static class Scenes
 
 	public static void Started(string name)
 	{
+		if (TestAppManager.Instance != null)
+			Console.WriteLine("TestAppManager: play history " + TestAppManager.Instance.historyList.Count + ", highest score " + TestAppManager.Instance.SelectedUserProfile.HighestScore);
 		RingAppManager app = RingAppManager.Instance;
 		if (app != null)
 		{
@@ -216,6 +224,51 @@ public static class Scenes
 		form._submitBtn = Target("submitForm", g.transform, -1.5f, -4, 0, 2, 1).transform;
 		form._cancelBtn = Target("cancelForm", g.transform, 1.5f, -4, 0, 2, 1).transform;
 		form._escapeSpace = Target("escape", g.transform, 0, 0, 1, 1, 1).transform;
+	}
+
+	/// <summary>The SDK demo scene: Demo and DemoAppManager, its buttons clicked with the mouse.</summary>
+	static void Demo()
+	{
+		Camera("Main Camera", null, 0, "MainCamera");
+		Object("DemoAppManager", null).AddComponent<DemoAppManager>();
+		Object("DemoAppManager2", null).AddComponent<DemoAppManager2>();
+		GameObject feedback = Object("Feedback", null);
+		feedback.tag = "feedback";
+		feedback.AddComponent<Feedback>();
+		GameObject g = Object("Demo", null);
+		global::Demo demo = g.AddComponent<global::Demo>();
+		demo.versionTextMesh = Text("version", g.transform, 0, 7, "");
+		demo.inputTextMesh = Text("input", g.transform, 0, 6, "");
+		demo.textFieldTransform = Target("textField", g.transform, 0, 4, 1, 8, 2).transform;
+		demo.screenCapture = Object("screenCapture", g.transform, 0, -6).transform;
+		demo.screenCapture.gameObject.AddComponent<MeshRenderer>();
+		string[] buttons = { "showInterstitial", "showBanner", "hideBanner", "feedback", "resetFeedback", "login", "share", "logout", "screen", "changeScene" };
+		for (int i = 0; i < buttons.Length; i++) Target(buttons[i], g.transform, i % 2 == 0 ? -2 : 2, 2 - 1.2f * (i / 2), 0, 3.5f, 1);
+	}
+
+	/// <summary>The test scene: TestAppManager loads the game data and lists the play history.</summary>
+	static void Test()
+	{
+		Camera("Main Camera", null, 0, "MainCamera");
+		Object("TestAppManager", null).AddComponent<TestAppManager>();
+	}
+
+	/// <summary>One TestKitchen script on its own object (TestJSON in the ring scene, which it reads);
+	/// "name=value" arguments set its public fields.</summary>
+	static bool KitchenScene(string[] args)
+	{
+		Type type = typeof(RingBase).Assembly.GetType(args[0]);
+		if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) return false;
+		if (type.Name == "TestJSON") Ring(); else Camera("Main Camera", null, 0, "MainCamera");
+		GameObject g = Object(type.Name, null);
+		Kitchen = (MonoBehaviour)g.AddComponent(type);
+		foreach (string a in args.Skip(1).Where(a => a.Contains("=")))
+		{
+			string[] kv = a.Split(new[] { '=' }, 2);
+			type.GetField(kv[0]).SetValue(Kitchen, kv[1]);
+		}
+		if (type.Name == "TestTrigger") Target("Quad", null, 0, 0, 0, 1, 1).AddComponent<BoxCollider2D>();
+		return true;
 	}
 
 	static void Ring()

@@ -103,6 +103,7 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		public override string ToString() { return "Origin: " + origin + ", Dir: " + direction; }
 	}
 
 	public struct RaycastHit

@@ -22,7 +22,8 @@ namespace Ring.Tests
 			Directory.CreateDirectory(DataPath);
 			Host.Reset();
 			Messenger.Cleanup();
-			typeof(RingAppManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			foreach (System.Type app in new[] { typeof(RingAppManager), typeof(DemoAppManager), typeof(TestAppManager) })
+				app.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		/// <summary>Starts the app as the ring scene does: RingAppManager wakes, then the first frame runs Start.</summary>
@@ -33,6 +34,15 @@ namespace Ring.Tests
 			Host.EndLoad();
 			Host.Step(1f / 30f);
 			return RingAppManager.Instance;
+		}
+
+		/// <summary>Loads one of the example's scenes and runs its first frame.</summary>
+		public static void Load(string scene, params string[] args)
+		{
+			Host.BeginLoad();
+			Scenes.Load(scene, args);
+			Host.EndLoad();
+			Host.Step(1f / 30f);
 		}
 
 		/// <summary>The example's ring scene, woken; <paramref name="prepare"/> may set the loaded profile (a saved game) before the first frame.</summary>

@@ -11,7 +11,7 @@ namespace Ring.Tests
 	{
 		static RingUserProfile Profile { get { return RingAppManager.Instance.SelectedUserProfile; } }
 
-		static int FreePort()
+		internal static int FreePort()
 		{
 			System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 			l.Start();
