@@ -15,6 +15,9 @@ public static class Commands
 		{
 			case "show":
 				foreach (KeyValuePair<string, string> t in Host.VisibleTexts()) Console.WriteLine(t.Key + " = " + t.Value.Replace("\n", "\\n"));
+				if (Scenes.Board is HalloweenRing)
+					foreach (Animator a in Host.FindAll<Animator>().Where(a => a.Triggers.Count > 0 && a.gameObject.activeInHierarchy))
+						Console.WriteLine(Host.PathOf(a.transform) + " animator = " + a.Triggers.Last());
 				List<KeyValuePair<Rect, string>> controls = GUI.Controls;
 				for (int i = 0; i < controls.Count; i++) Console.WriteLine("text field " + i + " " + controls[i].Key + " = " + controls[i].Value);
 				return true;
@@ -35,9 +38,10 @@ public static class Commands
 				return true;
 			case "state":
 				if (Scenes.Board != null) Console.WriteLine("board: " + Scenes.Board._gameState + ", input " + Scenes.Board._inputState + ", tutorial " + Scenes.Board._tutorialState + ", timeScale " + Time.timeScale + " merge/flip end " + Scenes.Board._mergeEnd + "/" + Scenes.Board._flipEnd);
+				if (Scenes.Board != null && Scenes.Board.audio.clip != null) Console.WriteLine("music: " + Scenes.Board.audio.clip.name + (Scenes.Board.audio.isPlaying ? " (playing)" : ""));
 				return true;
 			case "key":
-				Input.QueueKeys((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+				Input.QueueKeys(words.Skip(1).Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k)).ToArray());
 				break;
 			case "inspect":
 				foreach (System.Reflection.FieldInfo f in Scenes.Kitchen.GetType().GetFields()) Console.WriteLine(f.Name + " = " + f.GetValue(Scenes.Kitchen));

@@ -16,7 +16,7 @@ public static class Scenes
 		switch (name)
 		{
 			case "ring": Ring(); return true;
-			case "halloween": return false;
+			case "halloween": Ring(true); return true;
 			case "demo": Demo(); return true;
 			case "test": Test(); return true;
 			case "kitchen": return args.Length > 0 && KitchenScene(args);
@@ -92,19 +92,21 @@ public static class Scenes
 		return g.transform;
 	}
 
-	/// <summary>The ring item prefab: child 0 "number" shows the value, "anim" the merge/add animation.</summary>
-	static Transform ItemPrefab(string name)
+	/// <summary>The ring item prefab: child 0 "number" shows the value, "anim" the merge/add animation; the
+	/// Halloween skin's items show their value through the Animator of "img" instead.</summary>
+	static Transform ItemPrefab(string name, bool halloween)
 	{
 		Transform item = Object(name, null).transform;
-		Text("number", item, 0, 0, "-1");
-		Text("anim", item, 0, 0, "");
+		if (halloween) Object("img", item).AddComponent<Animator>(); else Text("number", item, 0, 0, "-1");
+		Object("anim", item).AddComponent<Animator>();
+		if (!halloween) item.Find("anim").gameObject.AddComponent<TextMesh>();
 		return Host.Prefab(item);
 	}
 
 	static TextMesh[] Labels(string name, Transform parent, int count)
 	{
 		TextMesh[] labels = new TextMesh[count];
-		for (int i = 0; i < count; i++) labels[i] = Text(name + "_" + i, parent, i, 0, "");
+		for (int i = 0; i < count; i++) labels[i] = Text(name + "_" + i, parent, -4f + 8f * i / count, 0, "");
 		return labels;
 	}
 
@@ -271,27 +273,36 @@ public static class Scenes
 		return true;
 	}
 
-	static void Ring()
+	/// <summary>A seasonal theme: its music and the items that appear as higher tiles are made (hidden at first).</summary>
+	static ThemeDefinition Theme(string name, string startMMdd, string endMMdd, Transform board)
+	{
+		Transform items = Object(name + "Items", board, 0, -3).transform;
+		for (int i = 0; i < 13; i++) Text(name + "_item_" + (i + 5), items, -3.6f + 0.6f * i, 0, name.ToLower() + " " + (i + 5)).gameObject.SetActive(false);
+		return new ThemeDefinition { _name = name, _isEnabled = true, _periodStartMMDD = startMMdd, _periodEndMMDD = endMMdd,
+			_themeAudioClip = new AudioClip { name = name + " music" }, _themeParentTransform = items };
+	}
+
+	/// <summary>The game scene: the NumberRing board, or with <paramref name="halloween"/> the HalloweenRing skin.</summary>
+	static void Ring(bool halloween = false)
 	{
 		Object("RingAppManager", null).AddComponent<RingAppManager>();
 		GameObject feedback = Object("Feedback", null);
 		feedback.tag = "feedback";
 		feedback.AddComponent<Feedback>();
 
-		GameObject root = Object("NumberRing", null, 0, 1, 0);
-		NumberRing board = root.AddComponent<NumberRing>();
+		GameObject root = Object(halloween ? "HalloweenRing" : "NumberRing", null, 0, 1, 0);
+		RingBase board = halloween ? (RingBase)root.AddComponent<HalloweenRing>() : root.AddComponent<NumberRing>();
 		Board = board;
 		board._gameCamera = Camera("GameCamera", root.transform, 0, "MainCamera");
 		board._displayTransform = Object("Display", root.transform).transform;
 		board._topLeftTransform = Object("TopLeft", board._displayTransform).transform;
 		board._topRightTransform = Object("TopRight", board._displayTransform).transform;
-		board._numberColor = new Color(1, 1, 1, 0);
 		board._externalRing = Disc("ExternalRing", root.transform, 3f);
 		board._internalRing = Disc("InternalRing", root.transform, 2f);
 		board._externalItemGameObject = Object("ExternalItems", board._externalRing);
 		board._internalItemGameObject = Object("InternalItems", board._internalRing);
-		board._externalItemTransform = ItemPrefab("ExternalItem");
-		board._internalItemTransform = ItemPrefab("InternalItem");
+		board._externalItemTransform = ItemPrefab("ExternalItem", halloween);
+		board._internalItemTransform = ItemPrefab("InternalItem", halloween);
 		board._externalItemPosRadius = 2.5f;
 		board._internalItemPosRadius = 1.5f;
 		board._externalItemTransformScale = Vector3.one;
@@ -325,8 +336,21 @@ public static class Scenes
 		board._tutorialItem._tutorialEndPlane = endPlane.transform;
 		board._moveInspector = Object("MoveInspector", root.transform).AddComponent<MoveInspector>();
 		Object("Csv", null).AddComponent<RingCsv>();
+		if (halloween)
+		{
+			HalloweenRing h = (HalloweenRing)board;
+			GameObject plane = Target("AchievementPlane", root.transform, 0, 0, -4, 9, 16);
+			plane.SetActive(false);
+			h._achievementPlane = plane.transform;
+			h._achievementTextures = new Texture[12];
+			h._achievementTexturesForPad = new Texture[12];
+			return;
+		}
+		NumberRing number = (NumberRing)board;
+		number._numberColor = new Color(1, 1, 1, 0);
 		ThemeSelector themes = root.AddComponent<ThemeSelector>();
-		themes._gameboard = board;
-		themes._themes = new ThemeDefinition[0];
+		themes._gameboard = number;
+		themes._defaultAudioClip = new AudioClip { name = "default music" };
+		themes._themes = new[] { Theme("Halloween", "1015", "1105", root.transform), Theme("Winter", "1201", "0106", root.transform) };
 	}
 }

@@ -195,7 +195,8 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		/// <summary>Host API: the triggers set so far, in order (the stand-in plays no animation).</summary>
-		public readonly List<string> Triggers = new List<string>();
+		public List<string> Triggers = new List<string>();
+		internal override void Cloned() { Triggers = new List<string>(Triggers); }
 		public float speed = 1f;
 		public void SetTrigger(string name) { Triggers.Add(name); }
 		public void ResetTrigger(string name) { Triggers.Remove(name); }

@@ -353,6 +353,7 @@ namespace UnityEngine
 			{
 				Component copy = (Component)c.MemberwiseCloneForHost();
 				copy._gameObject = g;
+				copy.Cloned();
 				if (copy is MonoBehaviour) { MonoBehaviour b = (MonoBehaviour)copy; b._awoken = b._started = false; b.ClearCoroutines(); }
 				g._components.Add(copy);
 				ComponentAdded(copy);
@@ -366,18 +367,26 @@ namespace UnityEngine
 		/// <summary>The object's path from its root, as the example prints it.</summary>
 		public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-		/// <summary>Each active, visible TextMesh that is not fully transparent, as (path, text).</summary>
+		/// <summary>Each active TextMesh in view of an enabled camera that is not fully transparent, as (path, text).</summary>
 		public static List<KeyValuePair<string, string>> VisibleTexts()
 		{
 			List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>();
+			Camera[] cameras = ActiveCameras().ToArray();
 			foreach (TextMesh tm in FindAll<TextMesh>())
 			{
 				if (!tm.gameObject.activeInHierarchy || tm.color.a <= 0f || string.IsNullOrEmpty(tm.text)) continue;
+				if (!cameras.Any(c => InView(c, tm.transform.position))) continue;
 				Renderer r = tm.gameObject._components.OfType<Renderer>().FirstOrDefault();
 				if (r != null && !r.enabled) continue;
 				list.Add(new KeyValuePair<string, string>(PathOf(tm.transform), tm.text));
 			}
 			return list;
+		}
+
+		static bool InView(Camera c, Vector3 world)
+		{
+			Vector3 p = c.WorldToScreenPoint(world);
+			return p.z >= 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 		}
 
 		/// <summary>The active, enabled cameras.</summary>

@@ -185,6 +185,8 @@ namespace UnityEngine
 	{
 		internal GameObject _gameObject;
 		internal bool _blank;
+		/// <summary>Called on a copy made by Instantiate, to give it its own collections.</summary>
+		internal virtual void Cloned() { }
 		public GameObject gameObject { get { return _gameObject; } }
 		public Transform transform { get { return _gameObject == null ? null : _gameObject.transform; } }
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }

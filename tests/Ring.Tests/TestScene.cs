@@ -48,13 +48,18 @@ namespace Ring.Tests
 		/// <summary>The example's ring scene, woken; <paramref name="prepare"/> may set the loaded profile (a saved game) before the first frame.</summary>
 		public static NumberRing StartRing(System.Action<TALVEFEN.Ring.RingUserProfile> prepare = null)
 		{
+			return (NumberRing)StartBoard("ring", prepare);
+		}
+
+		public static RingBase StartBoard(string scene, System.Action<TALVEFEN.Ring.RingUserProfile> prepare)
+		{
 			Host.BeginLoad();
-			Scenes.Load("ring", new string[0]);
+			Scenes.Load(scene, new string[0]);
 			Host.EndLoad();
 			if (prepare != null) prepare(RingAppManager.Instance.SelectedUserProfile);
 			Host.Step(1f / 30f);
 			Commands.Settle();
-			return (NumberRing)Scenes.Board;
+			return Scenes.Board;
 		}
 
 		/// <summary>A saved game on the profile: the rings' numbers (0: empty), the outer ring turning, tutorial seen.</summary>
