@@ -8,12 +8,7 @@ namespace Ring.Tests
 {
 	public class BattleTutorialTests
 	{
-		static RingUserProfile Profile { get { return RingAppManager.Instance.SelectedUserProfile; } }
 
-		static string Shown(string path)
-		{
-			return Host.VisibleTexts().Where(t => t.Key == path).Select(t => t.Value).FirstOrDefault();
-		}
 
 		[Fact]
 		public void InABattleTheMoverScoresAndTheTurnPasses()
@@ -28,11 +23,11 @@ namespace Ring.Tests
 			Vector3 playerOneArea = board._inputDetector.localPosition;
 
 			TestScene.Do("turn cw");
-			Assert.Equal(4, Profile.PlayerOneScore);
-			Assert.Equal(0, Profile.PlayerTwoScore);
-			Assert.False(Profile.PlayerOneTurn);
-			Assert.Equal("+4", Shown("NumberRing/_scoreSetTwo/Player_1/Score"));
-			Assert.Equal("-4", Shown("NumberRing/_scoreSetTwo/Player_2/Score"));
+			Assert.Equal(4, TestScene.Profile.PlayerOneScore);
+			Assert.Equal(0, TestScene.Profile.PlayerTwoScore);
+			Assert.False(TestScene.Profile.PlayerOneTurn);
+			Assert.Equal("+4", TestScene.Shown("NumberRing/_scoreSetTwo/Player_1/Score"));
+			Assert.Equal("-4", TestScene.Shown("NumberRing/_scoreSetTwo/Player_2/Score"));
 			Assert.Equal(-playerOneArea.y, board._inputDetector.localPosition.y);	// the input area moves to the other player
 			Host.SendQuit();
 		}
@@ -52,7 +47,7 @@ namespace Ring.Tests
 			TestScene.Do("tap GameOverNewGameDetect");
 			Assert.Equal(GameState.WAIT_FOR_INPUT, board._gameState);
 			Assert.True(board.IsMultiplayer);
-			Assert.Equal(2, Profile.ExternalIntArr.Concat(Profile.InternalIntArr).Count(n => n > 0));
+			Assert.Equal(2, TestScene.Profile.ExternalIntArr.Concat(TestScene.Profile.InternalIntArr).Count(n => n > 0));
 			Host.SendQuit();
 		}
 

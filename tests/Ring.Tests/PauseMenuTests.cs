@@ -9,7 +9,6 @@ namespace Ring.Tests
 	/// <summary>The pause menu (RingMenu over Nav_PauseMenu) through the example's ring scene.</summary>
 	public class PauseMenuTests
 	{
-		static RingUserProfile Profile { get { return RingAppManager.Instance.SelectedUserProfile; } }
 
 		static NumberRing StartSavedGame()
 		{
@@ -26,14 +25,14 @@ namespace Ring.Tests
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(AudioListener.pause);
 			TestScene.Do("turn cw");	// the paused board takes no move
-			Assert.Equal(1, Profile.RingStateCount);
+			Assert.Equal(1, TestScene.Profile.RingStateCount);
 
 			TestScene.Do("tap Menu");
 			Assert.Equal(GameState.WAIT_FOR_INPUT, board._gameState);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.False(AudioListener.pause);
 			TestScene.Do("turn cw");
-			Assert.Equal("4", Profile.Score);
+			Assert.Equal("4", TestScene.Profile.Score);
 			Host.SendQuit();
 		}
 
@@ -54,7 +53,7 @@ namespace Ring.Tests
 			Assert.Equal(GameState.WAIT_FOR_INPUT, board._gameState);
 			TestScene.Do("wait 35");
 			Assert.Equal(GameState.REPORT, board._gameState);
-			Assert.Equal(1, Profile.PlayHistoryCount);
+			Assert.Equal(1, TestScene.Profile.PlayHistoryCount);
 			Host.SendQuit();
 		}
 

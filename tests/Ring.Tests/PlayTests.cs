@@ -9,17 +9,12 @@ namespace Ring.Tests
 	/// <summary>The number game played through the example's ring scene, as a player's touches reach it.</summary>
 	public class PlayTests
 	{
-		static RingUserProfile Profile { get { return RingAppManager.Instance.SelectedUserProfile; } }
 
 		static int[] Board()
 		{
-			return Profile.ExternalIntArr.Concat(Profile.InternalIntArr).Select(n => n < 0 ? 0 : n).ToArray();
+			return TestScene.Profile.ExternalIntArr.Concat(TestScene.Profile.InternalIntArr).Select(n => n < 0 ? 0 : n).ToArray();
 		}
 
-		static string Shown(string path)
-		{
-			return Host.VisibleTexts().Where(t => t.Key == path).Select(t => t.Value).FirstOrDefault();
-		}
 
 		[Fact]
 		public void TurnMergeScoreNewTileThenFlip()
@@ -30,18 +25,18 @@ namespace Ring.Tests
 			Assert.Equal(GameState.WAIT_FOR_INPUT, board._gameState);
 
 			TestScene.Do("turn cw");
-			RingState turn = Profile.RingState.Last();
+			RingState turn = TestScene.Profile.RingState.Last();
 			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, turn.UsedMove);
 			Assert.Equal(1, turn.MergeCount);
-			Assert.Equal("4", Profile.Score);
-			Assert.Equal("4", Shown("NumberRing/Score"));
+			Assert.Equal("4", TestScene.Profile.Score);
+			Assert.Equal("4", TestScene.Shown("NumberRing/Score"));
 			int[] afterTurn = Board();
 			Assert.Equal(4, afterTurn[1]);
 			Assert.Equal(2, afterTurn.Count(n => n > 0));	// the merged 4 and a new tile
 			Assert.Contains(afterTurn.Where((n, i) => i != 1), n => n == 2 || n == 4);
 
 			TestScene.Do("flip up");
-			RingState flip = Profile.RingState.Last();
+			RingState flip = TestScene.Profile.RingState.Last();
 			Assert.Equal(RingMove.FLIP_UP, flip.UsedMove);
 			Assert.Equal(afterTurn, flip.PreMoveState);
 			foreach (int c in new[] { 0, 3, 5 })
@@ -61,8 +56,8 @@ namespace Ring.Tests
 				new[] { 2, 4, 8, 16, 32, 64, 128, 256 }, new[] { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 }, "100"));
 
 			TestScene.Do("flip up");
-			Assert.Equal(1, Profile.PlayHistoryCount);
-			RingPlayHistoryItemProxy item = (RingPlayHistoryItemProxy)Profile.PlayHistory[0];
+			Assert.Equal(1, TestScene.Profile.PlayHistoryCount);
+			RingPlayHistoryItemProxy item = (RingPlayHistoryItemProxy)TestScene.Profile.PlayHistory[0];
 			Assert.Equal(1, item.OffFlipUp);
 			Assert.Equal(1, item.TotalNumOfMove);
 			Assert.Equal("100", item.Score);
@@ -73,7 +68,7 @@ namespace Ring.Tests
 			TestScene.Do("tap cancel");
 			Assert.Equal(GameState.WAIT_FOR_INPUT, board._gameState);
 			Assert.Equal(2, Board().Count(n => n > 0));
-			Assert.Equal("0", Shown("NumberRing/Score"));
+			Assert.Equal("0", TestScene.Shown("NumberRing/Score"));
 
 			RingAppManager app = TestScene.Restart();
 			Assert.Single(app.historyList);
@@ -97,7 +92,7 @@ namespace Ring.Tests
 			TestScene.StartRing();
 			Assert.Equal(played, Board());
 			Assert.Equal(shown, Host.VisibleTexts().Where(t => t.Key.StartsWith("NumberRing/")).Select(t => t.Value).OrderBy(v => v).ToList());
-			Assert.Equal("4", Shown("NumberRing/Score"));
+			Assert.Equal("4", TestScene.Shown("NumberRing/Score"));
 			Host.SendQuit();
 		}
 
@@ -108,8 +103,8 @@ namespace Ring.Tests
 			NumberRing board = TestScene.StartRing(p => TestScene.SavedBoard(p, new[] { 2, 0, 0, 0, 0, 0, 0, 0 }, new[] { 0, 2, 0, 0, 0, 0, 0, 0 }));
 			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, board._moveInspector.TargetMove.RingMove);
 			TestScene.Do("tap AutoPlay_Next");
-			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, Profile.RingState.Last().UsedMove);
-			Assert.Equal("4", Profile.Score);
+			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, TestScene.Profile.RingState.Last().UsedMove);
+			Assert.Equal("4", TestScene.Profile.Score);
 			Host.SendQuit();
 		}
 	}

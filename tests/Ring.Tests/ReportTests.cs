@@ -13,10 +13,6 @@ namespace Ring.Tests
 		static readonly int[] FullOuter = { 2, 4, 8, 16, 32, 64, 128, 256 };
 		static readonly int[] FullInner = { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 };
 
-		static string Shown(string path)
-		{
-			return Host.VisibleTexts().Where(t => t.Key == path).Select(t => t.Value).FirstOrDefault();
-		}
 
 		/// <summary>A game whose one flip fills the board: game over, then the report opens.</summary>
 		static NumberRing PlayOneFlipGame(bool keepData = false)
@@ -33,14 +29,14 @@ namespace Ring.Tests
 		{
 			NumberRing board = PlayOneFlipGame();
 			Assert.Equal(GameState.REPORT, board._gameState);
-			Assert.Equal("100", Shown("Report/_score"));
-			Assert.Equal("1", Shown("Report/_totalMove"));
-			Assert.Equal("0", Shown("Report/_AveMerge"));
+			Assert.Equal("100", TestScene.Shown("Report/_score"));
+			Assert.Equal("1", TestScene.Shown("Report/_totalMove"));
+			Assert.Equal("0", TestScene.Shown("Report/_AveMerge"));
 			// move counts: anticlockwise, clockwise, up, right, down, left
-			Assert.Equal(new[] { "0", "0", "1", "0", "0", "0" }, Enumerable.Range(0, 6).Select(i => Shown("Report/_moveCounts_" + i)).ToArray());
-			Assert.Equal("1 / 1", Shown("Report/historyIndex"));
+			Assert.Equal(new[] { "0", "0", "1", "0", "0", "0" }, Enumerable.Range(0, 6).Select(i => TestScene.Shown("Report/_moveCounts_" + i)).ToArray());
+			Assert.Equal("1 / 1", TestScene.Shown("Report/historyIndex"));
 			// risk response counts turns only: a flip-only game leaves every occupancy at 0
-			Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("0", Shown("Report/TotalRiskResponse_" + i)));
+			Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("0", TestScene.Shown("Report/TotalRiskResponse_" + i)));
 			Host.SendQuit();
 		}
 
@@ -72,18 +68,18 @@ namespace Ring.Tests
 			PlayOneFlipGame();
 			Host.SendQuit();
 			PlayOneFlipGame(true);
-			Assert.Equal("2 / 2", Shown("Report/historyIndex"));
+			Assert.Equal("2 / 2", TestScene.Shown("Report/historyIndex"));
 
 			TestScene.Do("tap previous");
-			Assert.Equal("1 / 2", Shown("Report/historyIndex"));
+			Assert.Equal("1 / 2", TestScene.Shown("Report/historyIndex"));
 			TestScene.Do("tap previous");
-			Assert.Equal("1 / 2", Shown("Report/historyIndex"));
+			Assert.Equal("1 / 2", TestScene.Shown("Report/historyIndex"));
 			TestScene.Do("tap next");
-			Assert.Equal("2 / 2", Shown("Report/historyIndex"));
+			Assert.Equal("2 / 2", TestScene.Shown("Report/historyIndex"));
 			TestScene.Do("swipe right");
-			Assert.Equal("1 / 2", Shown("Report/historyIndex"));
+			Assert.Equal("1 / 2", TestScene.Shown("Report/historyIndex"));
 			TestScene.Do("swipe left");
-			Assert.Equal("2 / 2", Shown("Report/historyIndex"));
+			Assert.Equal("2 / 2", TestScene.Shown("Report/historyIndex"));
 			Host.SendQuit();
 		}
 	}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -88,6 +89,15 @@ namespace Ring.Tests
 			System.Collections.Generic.List<int> free = new System.Collections.Generic.List<int>();
 			for (int i = 0; i < ring.Length; i++) if (ring[i] == 0) free.Add(i);
 			return free.ToArray();
+		}
+
+		/// <summary>The selected player profile of the running app.</summary>
+		public static TALVEFEN.Ring.RingUserProfile Profile { get { return RingAppManager.Instance.SelectedUserProfile; } }
+
+		/// <summary>The text the screen shows at an object path (null when none).</summary>
+		public static string Shown(string path)
+		{
+			return Host.VisibleTexts().Where(t => t.Key == path).Select(t => t.Value).FirstOrDefault();
 		}
 
 		/// <summary>Runs an example command (turn cw, flip up, tap Name ...).</summary>

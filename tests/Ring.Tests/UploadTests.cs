@@ -9,7 +9,6 @@ namespace Ring.Tests
 	/// <summary>Reports reaching the report server stand-in, started by the test on a free port.</summary>
 	public class UploadTests
 	{
-		static RingUserProfile Profile { get { return RingAppManager.Instance.SelectedUserProfile; } }
 
 		internal static int FreePort()
 		{
@@ -33,7 +32,7 @@ namespace Ring.Tests
 			finally { Environment.SetEnvironmentVariable("RING_SERVER_ADDRESS", null); }
 			TestScene.Do("flip up");
 			TestScene.Do("wait 2");
-			return (RingPlayHistoryItemProxy)Profile.PlayHistory[0];
+			return (RingPlayHistoryItemProxy)TestScene.Profile.PlayHistory[0];
 		}
 
 		/// <summary>Runs frames until the condition holds (the uploads run on background workers).</summary>
@@ -55,9 +54,9 @@ namespace Ring.Tests
 			{
 				RingPlayHistoryItemProxy item = GameOver(server.Address);
 				Assert.True(Until(() => item.IsUploaded));
-				Assert.True(Profile.ProfileID > 0);
+				Assert.True(TestScene.Profile.ProfileID > 0);
 				ReportServer.StoredReport stored = server.Reports.Single();
-				Assert.Equal(Profile.ProfileID, stored.ProfileId);
+				Assert.Equal(TestScene.Profile.ProfileID, stored.ProfileId);
 				Assert.Equal(0, stored.ReportIndex);
 				Assert.False(stored.IsSubmitted);
 				Assert.Contains("\"score\":\"100\"", stored.Json);
@@ -81,9 +80,9 @@ namespace Ring.Tests
 				TestScene.Do("type 5 EMP-7");
 				TestScene.Do("tap genderF");
 				TestScene.Do("tap submitForm");
-				Assert.Equal("Ada", Profile.FirstName);
-				Assert.Equal("1815-12-10", Profile.DateOfBirth);
-				Assert.Equal("F", Profile.Gender);
+				Assert.Equal("Ada", TestScene.Profile.FirstName);
+				Assert.Equal("1815-12-10", TestScene.Profile.DateOfBirth);
+				Assert.Equal("F", TestScene.Profile.Gender);
 				Assert.Equal("EMP-7", item.EmployerRefStr);
 
 				Assert.True(Until(() => item.IsSubmitted && !item.IsSubmitting));
@@ -99,7 +98,7 @@ namespace Ring.Tests
 		{
 			RingPlayHistoryItemProxy item = GameOver("http://127.0.0.1:" + FreePort());
 			Assert.False(Until(() => item.IsUploaded, 3));
-			Assert.Equal(-1, Profile.ProfileID);
+			Assert.Equal(-1, TestScene.Profile.ProfileID);
 			Host.SendQuit();
 		}
 	}
