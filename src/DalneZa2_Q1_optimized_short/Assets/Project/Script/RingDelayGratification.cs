@@ -175,9 +175,9 @@ public class RingDelayGratification
         int maxOccupiedCountTwoStep = 0;
         for (int n = 0; n < allTakeOneMoreSteps.Length; ++n)
         {
-            if (preMovedStates[n % 6].MergeCount + allTakeOneMoreSteps[n].MergeCount > maxOccupiedCountTwoStep)
+            if (preMovedStates[n / 6].MergeCount + allTakeOneMoreSteps[n].MergeCount > maxOccupiedCountTwoStep)
             {
-                maxOccupiedCountTwoStep = preMovedStates[n % 6].MergeCount + allTakeOneMoreSteps[n].MergeCount;
+                maxOccupiedCountTwoStep = preMovedStates[n / 6].MergeCount + allTakeOneMoreSteps[n].MergeCount;
             }
         }
 
