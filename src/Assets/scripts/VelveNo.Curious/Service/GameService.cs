@@ -16,6 +16,7 @@ namespace VelveNo.Curious.Service
 	{
 		private BackgroundWorker bgAutoUploadMgr;
 		private int period;
+		private volatile bool stopped;
 
 		public GameService(int period)
 		{
@@ -26,15 +27,17 @@ namespace VelveNo.Curious.Service
 		public void StartAutoUpload()
 		{
 			Debug.Log("GameService.StartAutoUpload");
+			stopped = false;
 			bgAutoUploadMgr = new BackgroundWorker();
-			bgAutoUploadMgr.WorkerSupportsCancellation = true;
 			bgAutoUploadMgr.DoWork += new DoWorkEventHandler(bgWorker_autoUpload);
+			bgAutoUploadMgr.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgWorker_autoUploadCompleted);
 			bgAutoUploadMgr.RunWorkerAsync();
 		}
 
 		public void RestartAutoUpload()
 		{
 			Debug.Log("GameService.RestartAutoUpload");
+			stopped = false;
 			if (!bgAutoUploadMgr.IsBusy)
 				bgAutoUploadMgr.RunWorkerAsync();
 		}
@@ -42,15 +45,22 @@ namespace VelveNo.Curious.Service
 		public void StopAutoUpload()
 		{
 			Debug.Log("GameService.StopAutoUpload");
-			bgAutoUploadMgr.CancelAsync();
+			stopped = true;
+		}
+
+		// a restart that came while the last run was ending
+		private void bgWorker_autoUploadCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if (!stopped && !bgAutoUploadMgr.IsBusy)
+				bgAutoUploadMgr.RunWorkerAsync();
 		}
 
 		private void bgWorker_autoUpload(object sender, DoWorkEventArgs e)
 		{
-			while (!bgAutoUploadMgr.CancellationPending)
+			while (!stopped)
 			{
 				UploadFeedback();
-				for (int slept = 0; slept < period && !bgAutoUploadMgr.CancellationPending; slept += 100)
+				for (int slept = 0; slept < period && !stopped; slept += 100)
 					Thread.Sleep(100);
 			}
 		}
