@@ -19,7 +19,12 @@ namespace Ring.Tests
 			// the game's background workers run as in the player, outside the test runner's context
 			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			Application.persistentDataPath = DataPath;
-			if (clearData && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+			// the last scene's background saver may still be finishing a write: try again
+			for (int i = 0; clearData && Directory.Exists(DataPath); i++)
+			{
+				try { Directory.Delete(DataPath, true); }
+				catch (IOException) when (i < 20) { System.Threading.Thread.Sleep(50); }
+			}
 			Directory.CreateDirectory(DataPath);
 			Host.Reset();
 			Messenger.Cleanup();
