@@ -273,11 +273,13 @@ public static class Scenes
 		return true;
 	}
 
-	/// <summary>A seasonal theme: its music and the items that appear as higher tiles are made (hidden at first).</summary>
+	/// <summary>A seasonal theme: its music, the items that appear as higher tiles are made (one per tile from
+	/// 32 on, hidden at first) and, last, its decoration that the board always shows.</summary>
 	static ThemeDefinition Theme(string name, string startMMdd, string endMMdd, Transform board)
 	{
 		Transform items = Object(name + "Items", board, 0, -3).transform;
-		for (int i = 0; i < 13; i++) Text(name + "_item_" + (i + 5), items, -3.6f + 0.6f * i, 0, name.ToLower() + " " + (i + 5)).gameObject.SetActive(false);
+		for (int i = 0; i < 12; i++) Text(name + "_item_" + (1 << (i + 5)), items, -3.6f + 0.6f * i, 0, name.ToLower() + " " + (1 << (i + 5))).gameObject.SetActive(false);
+		Text(name + "_decoration", items, 0, -1, name).gameObject.SetActive(false);
 		return new ThemeDefinition { _name = name, _isEnabled = true, _periodStartMMDD = startMMdd, _periodEndMMDD = endMMdd,
 			_themeAudioClip = new AudioClip { name = name + " music" }, _themeParentTransform = items };
 	}
