@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Material() { }
-		public Material(Material source) { if (source != null) { color = source.color; mainTexture = source.mainTexture; } }
 	}
 
 	public class Texture : Object { public int width, height; }
@@ -21,8 +20,6 @@ namespace UnityEngine
 	{
 		Color[] _pixels;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; _pixels = new Color[width * height]; }
-		public void SetPixel(int x, int y, Color c) { _pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return _pixels[y * width + x]; }
 		public void Apply() { }
 		/// <summary>Takes the bytes EncodeToPNG gave (the stand-in's RGBA dump) back into the pixels.</summary>
 		public bool LoadImage(byte[] data)
@@ -53,7 +50,6 @@ namespace UnityEngine
 		Material _material;
 		public bool enabled = true;
 		public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		/// <summary>The world box of the object's mesh (MeshFilter), or of a unit quad.</summary>
 		public Bounds bounds
 		{
@@ -96,8 +92,6 @@ namespace UnityEngine
 		public string text = "";
 		public Color color = Color.white;
 		public int fontSize;
-		public float characterSize = 1f;
-		public TextAnchor anchor;
 	}
 
 	public class Camera : Behaviour
@@ -105,8 +99,6 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float depth;
-		public Rect rect = new Rect(0, 0, 1, 1);
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -136,7 +128,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		internal virtual bool Hit(Ray ray, out float distance) { distance = 0; return false; }
 	}
 
@@ -158,13 +149,12 @@ namespace UnityEngine
 	}
 
 	public class Collider2D : Behaviour { }
-	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+	public class BoxCollider2D : Collider2D { }
 
 	public enum ForceMode2D { Force, Impulse }
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public bool isKinematic;
 		public float mass = 1f;
 		/// <summary>A force acting for one physics step of 1/50 s.</summary>
 		public void AddForce(Vector2 force) { velocity = velocity + force * (0.02f / mass); }
@@ -199,7 +189,6 @@ namespace UnityEngine
 		internal override void Cloned() { Triggers = new List<string>(Triggers); }
 		public float speed = 1f;
 		public void SetTrigger(string name) { Triggers.Add(name); }
-		public void ResetTrigger(string name) { Triggers.Remove(name); }
 		public void Play(string stateName) { Triggers.Add(stateName); }
 	}
 
@@ -217,12 +206,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop, mute, ignoreListenerVolume;
+		public bool ignoreListenerVolume;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
 	}
 
 	public static class AudioListener
@@ -232,7 +220,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Downloads with System.Net (http) or reads a file:// address, at once.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public string url { get; private set; }
 		public string error { get; private set; }
@@ -251,6 +239,5 @@ namespace UnityEngine
 			}
 			catch (Exception e) { error = e.Message; }
 		}
-		public void Dispose() { }
 	}
 }

@@ -260,12 +260,6 @@ namespace UnityEngine
 			c._owner._coroutines.Remove(c);
 		}
 
-		internal static IEnumerator Delayed(MonoBehaviour b, string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Call(b, methodName);
-		}
-
 		// ---- messages ------------------------------------------------------------------------------
 
 		internal static MethodInfo FindMethod(Type type, string name)

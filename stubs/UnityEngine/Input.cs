@@ -11,8 +11,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -62,47 +60,33 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && FirstTouchIs(TouchPhase.Ended, TouchPhase.Canceled); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-	public class GUIStyleState { public Color textColor; public Texture2D background; }
+	public class GUIStyleState { public Color textColor; }
 
 	public class GUIStyle
 	{
 		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public Font font;
 		public GUIStyleState normal = new GUIStyleState();
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other)
 		{
 			if (other == null) return;
-			fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; font = other.font;
-			normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+			fontSize = other.fontSize;
+			normal = new GUIStyleState { textColor = other.normal.textColor };
 		}
 	}
 
 	public class GUISkin
 	{
 		public GUIStyle label = new GUIStyle();
-		public GUIStyle textArea = new GUIStyle();
-		public GUIStyle textField = new GUIStyle();
-		public GUIStyle button = new GUIStyle();
 	}
-
-	public class Font : Object { }
 
 	/// <summary>Immediate-mode text fields: each call of a frame is one control, numbered from 0 in call order.</summary>
 	public static class GUI
 	{
 		public static GUISkin skin = new GUISkin();
-		public static Color color = Color.white;
-		public static int depth;
 		static readonly Dictionary<int, string> _typed = new Dictionary<int, string>();
 		static readonly List<KeyValuePair<Rect, string>> _controls = new List<KeyValuePair<Rect, string>>();
 
@@ -126,7 +110,5 @@ namespace UnityEngine
 		public static string TextArea(Rect position, string text, GUIStyle style) { return Control(position, text); }
 		public static string TextField(Rect position, string text) { return Control(position, text); }
 		public static string TextField(Rect position, string text, GUIStyle style) { return Control(position, text); }
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
 	}
 }

@@ -59,17 +59,5 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in _coroutines.ToArray()) if (c._methodName == methodName) Host.StopRoutine(c);
 		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in _coroutines.ToArray()) if (c._stack.Contains(routine)) Host.StopRoutine(c);
-		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in _coroutines.ToArray()) Host.StopRoutine(c);
-		}
-
-		public void Invoke(string methodName, float time) { StartCoroutine(Host.Delayed(this, methodName, time)); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if ((object)obj != null) Host.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { if ((object)obj != null) Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			if (target is Component) target = ((Component)target).gameObject;
@@ -50,25 +49,10 @@ namespace UnityEngine
 			}
 			return (Object)original.MemberwiseClone();
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
-			t.position = position;
-			t.localEulerAngles = rotation.eulerAngles;
-			return o;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type)
-		{
-			return Host.Components().FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
-		}
 	}
 
 	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object
 	{
@@ -129,31 +113,11 @@ namespace UnityEngine
 		}
 		/// <summary>The components the object holds (no blanks).</summary>
 		public T[] GetComponents<T>() where T : Component { return _components.OfType<T>().Where(c => !c._destroyed).ToArray(); }
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			foreach (Transform t in transform.Descendants(true))
-			{
-				T c = (T)t.gameObject._components.FirstOrDefault(x => x is T && !x._destroyed);
-				if (c != null) return c;
-			}
-			return null;
-		}
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			return transform.Descendants(true).SelectMany(t => t.gameObject._components.OfType<T>()).ToArray();
-		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour b in _components.OfType<MonoBehaviour>().ToArray()) Host.Call(b, methodName, value);
-		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public static GameObject Find(string name)
 		{
@@ -165,10 +129,6 @@ namespace UnityEngine
 			GameObject g = Host.GameObjects().FirstOrDefault(x => x.activeInHierarchy && x.tag == tag);
 			if (g == null && Host.BlankOnDemand) { g = new GameObject(tag); g.tag = tag; }
 			return g;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Host.GameObjects().Where(x => x.activeInHierarchy && x.tag == tag).ToArray();
 		}
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
@@ -194,14 +154,10 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
 		public Renderer renderer { get { return _gameObject.renderer; } }
 		public Collider collider { get { return _gameObject.collider; } }
 		public AudioSource audio { get { return _gameObject.audio; } }
 		public Camera camera { get { return _gameObject.camera; } }
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public bool CompareTag(string t) { return _gameObject.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -210,7 +166,7 @@ namespace UnityEngine
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 	}
 
-	public class Transform : Component, IEnumerable<Transform>
+	public class Transform : Component
 	{
 		Transform _parent;
 		internal readonly List<Transform> _children = new List<Transform>();
@@ -229,7 +185,6 @@ namespace UnityEngine
 			_parent = p;
 			if (p != null) p._children.Add(this);
 		}
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
 		/// <summary>The child at the index; as in a scene, blank children up to it when the scene has fewer.</summary>
 		public Transform GetChild(int index)
@@ -265,8 +220,6 @@ namespace UnityEngine
 			foreach (Transform c in _children.ToArray())
 				foreach (Transform d in c.Descendants(true)) yield return d;
 		}
-		public IEnumerator<Transform> GetEnumerator() { return _children.ToList().GetEnumerator(); }
-		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
 		/// <summary>Euler angles read back in [0,360) as Unity does.</summary>
 		public Vector3 localEulerAngles
@@ -278,16 +231,6 @@ namespace UnityEngine
 		{
 			get { Vector3 e = _parent == null ? _localEuler : _parent.eulerAngles + _localEuler; return new Vector3(Mathf.Repeat(e.x, 360f), Mathf.Repeat(e.y, 360f), Mathf.Repeat(e.z, 360f)); }
 			set { localEulerAngles = _parent == null ? value : value - _parent.eulerAngles; }
-		}
-		public Quaternion rotation
-		{
-			get { return new Quaternion { eulerAngles = eulerAngles }; }
-			set { eulerAngles = value.eulerAngles; }
-		}
-		public Quaternion localRotation
-		{
-			get { return new Quaternion { eulerAngles = localEulerAngles }; }
-			set { localEulerAngles = value.eulerAngles; }
 		}
 		public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 
@@ -311,8 +254,5 @@ namespace UnityEngine
 			get { return _parent == null ? localPosition : _parent.TransformPoint(localPosition); }
 			set { localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
 		}
-		public void Translate(Vector3 v) { localPosition = localPosition + v; }
-		public void Rotate(Vector3 euler) { _localEuler = _localEuler + euler; }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 	}
 }

@@ -34,19 +34,15 @@ namespace UnityEngine
 	{
 		static float _timeScale = 1f;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get { return Host.Frame; } }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = value; } }
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * _timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += dt;
 		}
-		internal static void Reset() { _timeScale = 1f; deltaTime = unscaledDeltaTime = 0f; }
+		internal static void Reset() { _timeScale = 1f; deltaTime = 0f; }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -73,12 +69,10 @@ namespace UnityEngine
 		}
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-		public static bool isEditor { get { return false; } }
 		/// <summary>Host API: set once Quit was called.</summary>
 		public static bool Quitting;
 		public static void Quit() { Debug.Log("Application.Quit()"); Quitting = true; }
 		public static void LoadLevel(int index) { Debug.Log("Application.LoadLevel(" + index + ")"); Host.RequestedLevel = index.ToString(); }
-		public static void LoadLevel(string name) { Debug.Log("Application.LoadLevel(" + name + ")"); Host.RequestedLevel = name; }
 	}
 
 	public static class Screen
