@@ -38,7 +38,7 @@ namespace Ring.Tests
 			TestScene.Reset();
 			NumberRing board = TestScene.StartRing(p =>
 			{
-				TestScene.SavedBoard(p, new[] { 2, 4, 8, 16, 32, 64, 128, 256 }, new[] { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 });
+				TestScene.SavedBoard(p, TestScene.FullOuter, TestScene.FullInner);
 				p.IsMultiplayer = true;
 			});
 			TestScene.Do("flip up");

@@ -13,7 +13,7 @@ namespace Ring.Tests
 		{
 			TestScene.Reset();
 			TestScene.StartRing(p => TestScene.SavedBoard(p,
-				new[] { 2, 4, 8, 16, 32, 64, 128, 256 }, new[] { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 }, "100"));
+				TestScene.FullOuter, TestScene.FullInner, "100"));
 			TestScene.Do("flip up");
 			TestScene.Do("wait 2");
 			RingPlayHistoryItemProxy item = (RingPlayHistoryItemProxy)RingAppManager.Instance.SelectedUserProfile.PlayHistory[0];

@@ -10,15 +10,12 @@ namespace Ring.Tests
 	/// <summary>The report screen (RingReport) after games played in the example's ring scene.</summary>
 	public class ReportTests
 	{
-		static readonly int[] FullOuter = { 2, 4, 8, 16, 32, 64, 128, 256 };
-		static readonly int[] FullInner = { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 };
-
 
 		/// <summary>A game whose one flip fills the board: game over, then the report opens.</summary>
 		static NumberRing PlayOneFlipGame(bool keepData = false)
 		{
 			TestScene.Reset(!keepData);
-			NumberRing board = TestScene.StartRing(p => TestScene.SavedBoard(p, FullOuter, FullInner, "100"));
+			NumberRing board = TestScene.StartRing(p => TestScene.SavedBoard(p, TestScene.FullOuter, TestScene.FullInner, "100"));
 			TestScene.Do("flip up");
 			TestScene.Do("wait 2");
 			return board;

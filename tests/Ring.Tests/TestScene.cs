@@ -68,6 +68,10 @@ namespace Ring.Tests
 			return Scenes.Board;
 		}
 
+		/// <summary>A full board on which no column holds equal numbers, before or after any flip: a flip ends the game.</summary>
+		public static readonly int[] FullOuter = { 2, 4, 8, 16, 32, 64, 128, 256 };
+		public static readonly int[] FullInner = { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 };
+
 		/// <summary>A saved game on the profile: the rings' numbers (0: empty), the outer ring turning, tutorial seen.</summary>
 		public static void SavedBoard(TALVEFEN.Ring.RingUserProfile profile, int[] outer, int[] inner, string score = "0")
 		{

@@ -27,7 +27,7 @@ namespace Ring.Tests
 			try
 			{
 				TestScene.StartRing(p => TestScene.SavedBoard(p,
-					new[] { 2, 4, 8, 16, 32, 64, 128, 256 }, new[] { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 }, "100"));
+					TestScene.FullOuter, TestScene.FullInner, "100"));
 			}
 			finally { Environment.SetEnvironmentVariable("RING_SERVER_ADDRESS", null); }
 			TestScene.Do("flip up");
