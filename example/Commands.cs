@@ -88,11 +88,11 @@ public static class Commands
 		foreach (Camera cam in Host.ActiveCameras().OrderByDescending(c => c.tag == "MainCamera"))
 		{
 			// the target's centre, or the nearest point of it on the screen's edge
-			Vector3 p = cam.WorldToScreenPoint(target.transform.position);
-			p = new Vector3(Mathf.Clamp(p.x, 1, Screen.width - 1), Mathf.Clamp(p.y, 1, Screen.height - 1), 0);
+			Vector3 centre = cam.WorldToScreenPoint(target.transform.position);
+			Vector3 p = new Vector3(Mathf.Clamp(centre.x, 1, Screen.width - 1), Mathf.Clamp(centre.y, 1, Screen.height - 1), 0);
 			RaycastHit hit;
 			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit) && hit.collider == target) return p;
-			if (hit.collider != null && cam.WorldToScreenPoint(target.transform.position) == p) covered = Host.PathOf(hit.collider.transform);
+			if (hit.collider != null && centre.x == p.x && centre.y == p.y) covered = Host.PathOf(hit.collider.transform);
 		}
 		throw new Exception(name + (covered != null ? " is covered by " + covered : " is not on screen"));
 	}
@@ -140,6 +140,7 @@ public static class Commands
 		Vector3 centre = Camera.main.WorldToScreenPoint(Scenes.Board._externalRing.position);
 		Vector3 outside = centre + new Vector3(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad), 0) * (direction == "centre" ? 0f : 100f);
 		Input.QueueTouches(Touch(TouchPhase.Began, centre));
+		Input.QueueTouches(Touch(TouchPhase.Moved, centre));	// the finger is still on the centre the frame after it pressed
 		for (int i = 0; i < 3; i++) Input.QueueTouches(Touch(TouchPhase.Moved, outside));
 		Input.QueueTouches(Touch(TouchPhase.Ended, outside));
 	}

@@ -323,11 +323,12 @@ public static class Scenes
 		GameObject newGame = Target("GameOverNewGameDetect", root.transform, 0, -4.5f, -2, 6, 1.5f);
 		newGame.SetActive(false);
 		board._gameOverNewGameDetect = newGame.transform;
-		GameObject autoPlay = Object("AutoPlayButtons", root.transform, 0, -6.5f, -1);
+		// in the lower left corner: clear of the moved Footer and of every place TurnPlaneFlip puts the InputDetector
+		GameObject autoPlay = Object("AutoPlayButtons", root.transform, -4, -5.3f, -1);
 		board._autoPlayButtons = autoPlay;
-		Target("AutoPlay_Play", autoPlay.transform, -2.5f, 0, 0, 2, 1);
-		Target("AutoPlay_Next", autoPlay.transform, 0, 0, 0, 2, 1);
-		Target("AutoPlay_Stop", autoPlay.transform, 2.5f, 0, 0, 2, 1);
+		Target("AutoPlay_Play", autoPlay.transform, 0, 1.2f, 0, 0.9f, 1);
+		Target("AutoPlay_Next", autoPlay.transform, 0, 0, 0, 0.9f, 1);
+		Target("AutoPlay_Stop", autoPlay.transform, 0, -1.2f, 0, 0.9f, 1);
 
 		PauseMenu(root.transform, menuButton);
 		Submission();	// updates before the report, so the tap that opens it is not also a tap on it

@@ -29,6 +29,10 @@ namespace Ring.Tests
 			Assert.Equal("+4", TestScene.Shown("NumberRing/_scoreSetTwo/Player_1/Score"));
 			Assert.Equal("-4", TestScene.Shown("NumberRing/_scoreSetTwo/Player_2/Score"));
 			Assert.Equal(-playerOneArea.y, board._inputDetector.localPosition.y);	// the input area moves to the other player
+
+			TestScene.Do("turn acw");	// player 2's drag on their own half
+			Assert.Equal(RingMove.TURN_ANTICLOCKWISE_EXT, TestScene.Profile.RingState.Last().UsedMove);
+			Assert.True(TestScene.Profile.PlayerOneTurn);
 			Host.SendQuit();
 		}
 

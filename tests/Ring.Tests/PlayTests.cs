@@ -35,16 +35,22 @@ namespace Ring.Tests
 			Assert.Equal(2, afterTurn.Count(n => n > 0));	// the merged 4 and a new tile
 			Assert.Contains(afterTurn.Where((n, i) => i != 1), n => n == 2 || n == 4);
 
-			TestScene.Do("flip up");
-			RingState flip = TestScene.Profile.RingState.Last();
-			Assert.Equal(RingMove.FLIP_UP, flip.UsedMove);
-			Assert.Equal(afterTurn, flip.PreMoveState);
-			foreach (int c in new[] { 0, 3, 5 })
+			// the same flip twice: each swaps the same three columns (column 1 holds the merged 4)
+			for (int f = 0; f < 2; f++)
 			{
-				Assert.Equal(afterTurn[c], flip.PreMergeState[c + 8]);
-				Assert.Equal(afterTurn[c + 8], flip.PreMergeState[c]);
+				TestScene.Do("flip down");
+				RingState flip = TestScene.Profile.RingState.Last();
+				Assert.Equal(RingMove.FLIP_DOWN, flip.UsedMove);
+				Assert.Equal(afterTurn, flip.PreMoveState);
+				foreach (int c in new[] { 1, 4, 7 })
+				{
+					Assert.Equal(afterTurn[c], flip.PreMergeState[c + 8]);
+					Assert.Equal(afterTurn[c + 8], flip.PreMergeState[c]);
+				}
+				Assert.Equal(flip.PreAddState.Count(n => n > 0) + 1, Board().Count(n => n > 0));
+				Assert.Equal(flip.PosState, Board());	// the board itself flipped, as recorded
+				afterTurn = Board();
 			}
-			Assert.Equal(flip.PreAddState.Count(n => n > 0) + 1, Board().Count(n => n > 0));
 			Host.SendQuit();
 		}
 
@@ -105,6 +111,13 @@ namespace Ring.Tests
 			TestScene.Do("tap AutoPlay_Next");
 			Assert.Equal(RingMove.TURN_CLOCKWISE_EXT, TestScene.Profile.RingState.Last().UsedMove);
 			Assert.Equal("4", TestScene.Profile.Score);
+
+			TestScene.Do("tap AutoPlay_Play");
+			TestScene.Do("tap AutoPlay_Stop");
+			int moves = TestScene.Profile.RingState.Length;
+			TestScene.Do("wait 3");
+			Assert.False(board._isAutoPlayRun);
+			Assert.Equal(moves, TestScene.Profile.RingState.Length);
 			Host.SendQuit();
 		}
 	}
