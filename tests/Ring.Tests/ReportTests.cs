@@ -66,6 +66,10 @@ namespace Ring.Tests
 			Host.SendQuit();
 			PlayOneFlipGame(true);
 			Assert.Equal("2 / 2", TestScene.Shown("Report/historyIndex"));
+			// the last game's risk orders: one game gives at most 1 for each of five ranges
+			System.Func<string[]> riskOrders = () => Enumerable.Range(0, 3).SelectMany(i => new[] { TestScene.Shown("Report/_TextMeshRTOrder_" + i), TestScene.Shown("Report/_TextMeshNRTOrder_" + i) }).ToArray();
+			string[] orders = riskOrders();
+			Assert.All(orders, o => Assert.InRange(float.Parse(o, System.Globalization.CultureInfo.InvariantCulture), 0f, 5f));
 
 			TestScene.Do("tap previous");
 			Assert.Equal("1 / 2", TestScene.Shown("Report/historyIndex"));
@@ -77,6 +81,7 @@ namespace Ring.Tests
 			Assert.Equal("1 / 2", TestScene.Shown("Report/historyIndex"));
 			TestScene.Do("swipe left");
 			Assert.Equal("2 / 2", TestScene.Shown("Report/historyIndex"));
+			Assert.Equal(orders, riskOrders());
 			Host.SendQuit();
 		}
 	}

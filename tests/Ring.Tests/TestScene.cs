@@ -72,7 +72,7 @@ namespace Ring.Tests
 		public static readonly int[] FullOuter = { 2, 4, 8, 16, 32, 64, 128, 256 };
 		public static readonly int[] FullInner = { 512, 1024, 2048, 4096, 8192, 16384, 32768, 65536 };
 
-		/// <summary>A saved game on the profile: the rings' numbers (0: empty), the outer ring turning, tutorial seen.</summary>
+		/// <summary>A saved game on the profile, no move made yet (a new profile's first move time stays unset): the rings' numbers (0: empty), the outer ring turning, tutorial seen.</summary>
 		public static void SavedBoard(TALVEFEN.Ring.RingUserProfile profile, int[] outer, int[] inner, string score = "0")
 		{
 			int[] board = new int[16];
@@ -82,7 +82,6 @@ namespace Ring.Tests
 			profile.TurnExternal = true;
 			profile.HelpShown = true;
 			profile.StartGameTimestamp = "2026-12-01 10:00:00.00000";
-			profile.FirstMoveGameTimestamp = "";
 			profile.IsGameOver = false;
 			profile.Score = score;
 			profile.ExternalIntArr = System.Array.ConvertAll(outer, n => n == 0 ? -1 : n);

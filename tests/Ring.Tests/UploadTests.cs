@@ -60,6 +60,7 @@ namespace Ring.Tests
 				Assert.Equal(0, stored.ReportIndex);
 				Assert.False(stored.IsSubmitted);
 				Assert.Contains("\"score\":\"100\"", stored.Json);
+				Assert.NotEqual("", SimpleJSON.JSON.Parse(stored.Json)["firstMoveTs"].Value);	// a new profile's first game has its first move's time
 				Host.SendQuit();
 			}
 		}

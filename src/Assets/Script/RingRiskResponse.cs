@@ -180,6 +180,16 @@ public class RingRiskResponse
 			NRTCounter[i] = 0;
 			TotalCounter[i] = 0;
 		}
+		for(int i=0;i<3;i++){
+			RARangeCounter[i] = 0;
+			RTRangeCounter[i] = 0;
+			NEPRARangeCounter[i] = 0;
+			NEPRTRangeCounter[i] = 0;
+			EPRangeCounter[i] = 0;
+			NEPRangeCounter[i] = 0;
+			RiskOrder[i] = 0;
+			NEPRiskOrder[i] = 0;
+		}
 		RATotal = RTTotal = EPTotal = NEPTotal = 0;
 	}
 	

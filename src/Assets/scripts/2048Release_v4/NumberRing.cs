@@ -141,7 +141,7 @@ public class NumberRing: RingBase {
 		case GameState.MOVE_INTI:
 			_isFirstInputReceived = true;
 			// First Move: set timestamp for statistic
-			if (_appMgr.SelectedUserProfile.FirstMoveGameTimestamp == "")
+			if (string.IsNullOrEmpty(_appMgr.SelectedUserProfile.FirstMoveGameTimestamp))
 			{
 				_appMgr.SelectedUserProfile.FirstMoveGameTimestamp = GetCurrentTimestamp();
 			}
