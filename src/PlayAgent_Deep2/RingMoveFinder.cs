@@ -318,7 +318,7 @@ public class RingMoveFinder
             }
             else if (bestFtargetIONum == ftargetRingMoves[i].IONum)
             {
-                if (bestFtargetIODistance < ftargetRingMoves[i].IODistance)
+                if (ftargetRingMoves[i].IODistance < bestFtargetIODistance)
                 {
                     bestFtargetIODistance = ftargetRingMoves[i].IODistance;
                     bestFtargetIOCount = ftargetRingMoves[i].IOCount;
@@ -462,7 +462,7 @@ public class RingMoveFinder
                         {
                             if (bestIOCount < ftRingMove[i].IOCount)
                             {
-                                bestIODistance = ftRingMove[i].IODistance;
+                                bestIOCount = ftRingMove[i].IOCount;
                                 ftTargets[0] = fTarget[i];
                                 ftTargets[1] = ftRingMove[i];
                             }
@@ -547,7 +547,7 @@ public class RingMoveFinder
                         {
                             if (bestIOCount < mRingMove[i].IOCount)
                             {
-                                bestIODistance = mRingMove[i].IODistance;
+                                bestIOCount = mRingMove[i].IOCount;
                                 bestIndex = i;
                             }
                             else if (bestIOCount == mRingMove[i].IOCount && UnityEngine.Random.Range(0, 2) == 1)

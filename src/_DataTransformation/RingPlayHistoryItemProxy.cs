@@ -59,6 +59,7 @@ namespace TALVEFEN.Ring
                 }
                 else
                 {
+                    _isLoaded = false;
                     _historyItem = null;
                 }
             }

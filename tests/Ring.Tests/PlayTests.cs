@@ -103,6 +103,20 @@ namespace Ring.Tests
 		}
 
 		[Fact]
+		public void ANewTileGoesToARingInProportionToItsFreeSlots()
+		{
+			TestScene.Reset();
+			NumberRing board = TestScene.StartRing();
+			board._dynExternalOrderList = new System.Collections.Generic.List<int> { 0, 1, 2, 3, 4, 5, 6 };
+			board._dynInternalOrderList = new System.Collections.Generic.List<int> { 7 };
+			System.Reflection.MethodInfo ring = typeof(RingBase).GetMethod("AddNumberHelper", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Random.InitState(3);
+			int outer = Enumerable.Range(0, 400).Count(i => (int)ring.Invoke(board, null) == 0);
+			Assert.InRange(outer, 320, 380);	// 7 of 8 free slots are outer
+			Host.SendQuit();
+		}
+
+		[Fact]
 		public void AutoPlayNextPlaysTheSuggestedMove()
 		{
 			TestScene.Reset();

@@ -32,6 +32,27 @@ namespace Ring.Tests
 		}
 
 		[Fact]
+		public void AThemeItemAppearsAtItsOwnScale()
+		{
+			TestScene.Reset();
+			Vector3 scale = Vector3.zero;
+			NumberRing board = TestScene.StartRing(p =>
+			{
+				foreach (ThemeDefinition theme in Scenes.Board.GetComponent<ThemeSelector>()._themes)
+				{
+					theme._periodStartMMDD = DateTime.Today.AddDays(-1).ToString("MMdd");
+					theme._periodEndMMDD = DateTime.Today.AddDays(1).ToString("MMdd");
+					scale = theme._themeParentTransform.GetChild(theme._themeParentTransform.childCount - 1).localScale;
+				}
+			});
+			TestScene.Do("wait 1");
+			Transform decoration = board.ThemeItems.Last();	// the board shows it from the start
+			Assert.True(decoration.gameObject.activeSelf);
+			Assert.Equal(scale, decoration.localScale);
+			Host.SendQuit();
+		}
+
+		[Fact]
 		public void DateRangesIncludeTheirEndsAndMayWrapTheYearEnd()
 		{
 			Assert.True(TimeHelper.IsDateInRange(new DateTime(2026, 8, 21), "0821", "0929"));

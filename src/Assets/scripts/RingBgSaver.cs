@@ -42,8 +42,8 @@ public class RingBgSaver
 
 	private void bgWorker_autoSaveCompleted( object sender, RunWorkerCompletedEventArgs e )
 	{
-		Debug.Log( "GameService.bgWorker_autoSaveCompleted: Sleep " + period + "ms" );
-		Thread.Sleep( period );
+		if ( e.Error != null )
+			Debug.LogError( "GameService.bgWorker_autoSaveCompleted: " + e.Error );
 		if ( ! bgAutoSaveMgr.IsBusy ) {
 			bgAutoSaveMgr.RunWorkerAsync();
 			Debug.Log( "Start Background auto save" );
@@ -52,6 +52,8 @@ public class RingBgSaver
 
 	private void bgWorker_autoSave( object sender, DoWorkEventArgs e )
 	{
+		Debug.Log( "GameService.bgWorker_autoSave: Sleep " + period + "ms" );
+		Thread.Sleep( period );	// on the worker's thread: the completion runs on the thread that started the save
 		Debug.Log( "GameService.bgWorker_autoSave: start" );
 		lock ( _appMgr ) {
 			if ( this._appMgr.DataMgr != null )

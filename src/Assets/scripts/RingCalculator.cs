@@ -366,7 +366,7 @@ public class RingCalculator
         float numd = ringStatistics.RtVsDayOfWeek [d].Value;
         ringStatistics.RtVsDayOfWeek[d].RT = (rtd * numd + ringState.ResponseTime) / (numd + 1);
         ringStatistics.RtVsDayOfWeek[d].Value++;
-        Rts [6] = rtd;
+        Rts [6] = ringStatistics.RtVsDayOfWeek [d].RT;
         counts [6] = d;
         }
 

@@ -192,6 +192,7 @@ public class RingCsv : MonoBehaviour
 			Debug.LogError("No history recorded.");
 		}
 		
+		this._ringState.Clear();
 		this._ringStatistics.Init();
 	}
     #endregion

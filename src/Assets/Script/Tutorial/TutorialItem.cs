@@ -353,7 +353,7 @@ public class TutorialItem : MonoBehaviour {
 			time += Time.deltaTime;
 		}
 
-		StartCoroutine(FlipLight());
+		StartCoroutine("FlipLight");
 	}
 	#endregion
 
@@ -438,7 +438,8 @@ public class TutorialItem : MonoBehaviour {
 	public void FlipLightOn()
 	{
 		_flipLightEnd = false;
-		StartCoroutine(FlipLight());
+		StopCoroutine("FlipLight");
+		StartCoroutine("FlipLight");
 	}
 	
 	public void FlipLightOff()

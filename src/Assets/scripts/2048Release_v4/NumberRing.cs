@@ -923,6 +923,7 @@ public class NumberRing: RingBase {
 			yield return 0;
 			timer += Time.deltaTime;
 		}
+		item.localScale = originScale;
 	}
 
 	void DisappearItems(){

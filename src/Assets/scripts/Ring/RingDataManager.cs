@@ -172,6 +172,7 @@ namespace VelveNo.Curious.Ring
 							if (item.IsDirty) {
 								Debug.Log ("DoSaveGameData() - item.IsDirty - index: " + i);
 								string json_bak = item.ReportJSON;
+								Serializer saved;
 								if (!string.IsNullOrEmpty (item.ReportJSON)) {
 									Compression cmp = new Compression ();
 									int uncompressedLength = 0;
@@ -184,19 +185,19 @@ namespace VelveNo.Curious.Ring
 
 								if (item.IsLoaded) {
 									Debug.Log ("DoSaveGameData() - item.IsLoaded - index: " + i);
-									ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (SelectedUserProfile, item.HistoryItem, i);
+									saved = ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (SelectedUserProfile, item.HistoryItem, i);
 								} else if (item.IsSaved) {
 									Debug.Log ("DoSaveGameData() - item.IsSaved - index: " + i);
-									ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (SelectedUserProfile, (RingPlayHistoryItem)item, i);
+									saved = ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (SelectedUserProfile, (RingPlayHistoryItem)item, i);
 								} else {
 									Debug.Log ("DoSaveGameData() - new item - index: " + i);
-									ser.SerializeNewPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (SelectedUserProfile, (RingPlayHistoryItem)item);
+									saved = ser.SerializeNewPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (SelectedUserProfile, (RingPlayHistoryItem)item);
 									Debug.Log ("The follow item will be saved: " + item.ReportJSON);
-									item.IsSaved = true;
+									item.IsSaved = saved != null;
 								} //if
 								item.ReportJSON = json_bak;
 								item.IsJsonCompressed = false;
-								item.IsDirty = false;
+								item.IsDirty = saved == null;
 							} //if item.IsDirty
 						} //if item != null
 					} //for i
@@ -214,6 +215,7 @@ namespace VelveNo.Curious.Ring
 								if (item.IsDirty) {
 									Debug.Log ("DoSaveGameData() - item.IsDirty - index: " + i);
 									string json_bak = item.ReportJSON;
+									Serializer saved;
 									if (!string.IsNullOrEmpty (item.ReportJSON)) {
 										Compression cmp = new Compression ();
 										int uncompressedLength = 0;
@@ -226,19 +228,19 @@ namespace VelveNo.Curious.Ring
 
 									if (item.IsLoaded) {
 										Debug.Log ("DoSaveGameData() - item.IsLoaded - index: " + i);
-										ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (_dynUserProfiles [j], item.HistoryItem, i);
+										saved = ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (_dynUserProfiles [j], item.HistoryItem, i);
 									} else if (item.IsSaved) {
 										Debug.Log ("DoSaveGameData() - item.IsSaved - index: " + i);
-										ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (_dynUserProfiles [j], (RingPlayHistoryItem)item, i);
+										saved = ser.SerializeOldPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (_dynUserProfiles [j], (RingPlayHistoryItem)item, i);
 									} else {
 										Debug.Log ("DoSaveGameData() - new item - index: " + i);
-										ser.SerializeNewPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (_dynUserProfiles [j], (RingPlayHistoryItem)item);
+										saved = ser.SerializeNewPlayHistoryItem<RingUserProfile, RingPlayHistoryItem> (_dynUserProfiles [j], (RingPlayHistoryItem)item);
 										Debug.Log ("The follow item will be saved: " + item.ReportJSON);
-										item.IsSaved = true;
+										item.IsSaved = saved != null;
 									} //if
 									item.ReportJSON = json_bak;
 									item.IsJsonCompressed = false;
-									item.IsDirty = false;
+									item.IsDirty = saved == null;
 								} //if item.IsDirty
 							} //if item != null
 						} //for i

@@ -603,7 +603,7 @@ namespace VelveNo.Curious.Ring
 			string posExt = posExt0;
 			string posInt = posInt0;
 			
-			string jsonstr = string.Format (
+			string jsonstr = string.Format (System.Globalization.CultureInfo.InvariantCulture,
 				"\"preExt\":[{0}], \"preInt\":[{1}], \"posExt\":[{2}], \"posInt\":[{3}]" +
 				", \"move\":\"{4}\", \"addSlot\":\"{5}\", \"turnExt\":\"{6}\", \"responseTime\":\"{7}\", \"stateTs\":\"{8}\", \"reportID\":\"-1\"",
 				preExt, preInt, posExt, posInt,

@@ -167,7 +167,7 @@ public class RingBase : MonoBehaviour
 	
 	// Dynamic - Add Number
 	public float _dynProb;
-	public int _dynAddNumberChooser;
+	public float _dynAddNumberChooser;
 	
 	// Dynamic - Game Over
 	public bool _dynIsGameOver = false;
@@ -885,7 +885,7 @@ public class RingBase : MonoBehaviour
 		_dynMousePosAngle = Mathf.Atan2(thisPos.y, thisPos.x ) * Mathf.Rad2Deg;
 		 
 		Vector2 U = new Vector2(_dynStartDragInputPos.x - externalRingPos.x, _dynStartDragInputPos.y - externalRingPos.y);
-		_dynAngleDifferent = Mathf.Atan2(U.x*thisPos.y - thisPos.x*U.y, thisPos.x*thisPos.x + thisPos.y*thisPos.y) * Mathf.Rad2Deg;
+		_dynAngleDifferent = Mathf.Atan2(U.x*thisPos.y - thisPos.x*U.y, U.x*thisPos.x + U.y*thisPos.y) * Mathf.Rad2Deg;
 		
 		_dynRingDifferentAngleSum = _isTurnExternal ? (_dynAngleDifferent + _dynStartDragExtAngle) : (_dynAngleDifferent + _dynStartDragIntAngle);
 		
@@ -2514,7 +2514,7 @@ public class RingBase : MonoBehaviour
 	{
 		if(_dynExternalOrderList.Count != 0 && _dynInternalOrderList.Count != 0)
 		{
-			_dynAddNumberChooser = UnityEngine.Random.Range(0, 2);
+			_dynAddNumberChooser = UnityEngine.Random.Range(0f, 1f);
 			float outProb = _dynExternalOrderList.Count;
 			float totalProb = _dynExternalOrderList.Count + _dynInternalOrderList.Count;
 			_dynProb = outProb / totalProb;

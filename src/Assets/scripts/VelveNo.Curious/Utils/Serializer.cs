@@ -128,7 +128,10 @@ namespace VelveNo.Curious.Utils
 
                 Debug.Log("Serializer.SerializeNewPlayHistoryItem(): filename=[" + filename + "]");
 
-                DoSerializeWithIndex("Serializer.SerializeNewPlayHistoryItem()", filename, item, oldCount);
+                if(!DoSerializeWithIndex("Serializer.SerializeNewPlayHistoryItem()", filename, item, oldCount))
+                {
+                    return null;	// not written nor counted: the caller keeps the item to save again
+                }
                 profile.HistoryFileLength = profile.HistoryFileLength + 1;
             }
             else
@@ -207,8 +210,12 @@ namespace VelveNo.Curious.Utils
 
                 Debug.Log("Serializer.SerializeOldPlayHistoryItem(): filename=[" + tempFilename + "]");
 
-                DoSerializeWithIndex("Serializer.SerializeOldPlayHistoryItem()", tempFilename, item, index);
-                if(!duplicationFlag && !missingFlag)
+                if(!DoSerializeWithIndex("Serializer.SerializeOldPlayHistoryItem()", tempFilename, item, index))
+                {
+                    File.Delete(tempFilename);
+                    return null;	// the old file stays: the caller keeps the item to save again
+                }
+                if(!missingFlag)
                 {
                     File.Delete(oldFiles[0]);
                     Debug.Log("Serializer.SerializeOldPlayHistoryItem(): File.Delete - " + oldFiles[0]);
@@ -434,7 +441,7 @@ namespace VelveNo.Curious.Utils
             return obj;
         }
 
-        private void DoSerializeWithIndex(string method, string filename, object obj, int index)
+        private bool DoSerializeWithIndex(string method, string filename, object obj, int index)
         {
             FileStream fs = null;
             try
@@ -450,10 +457,12 @@ namespace VelveNo.Curious.Utils
 
                 Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
                 bf.Serialize(fs, obj);
+                return true;
             }
             catch (Exception e)
             {
                 Debug.LogError(method + ": Exception " + e);
+                return false;
             }
             finally {
                 fs = Close(method, fs);

@@ -61,7 +61,7 @@ namespace TALVEFEN.Ring
         object ICloneable.Clone()
         {
             RingUserProfile cloneItem = (RingUserProfile) MemberwiseClone();
-            int playHistoryNum = this.PlayHistory.Length;
+            int playHistoryNum = this.PlayHistoryCount;
             cloneItem.PlayHistory = new IPlayHistoryItem[playHistoryNum];
             for (int i = 0; i < playHistoryNum;i++ )
             {
