@@ -175,10 +175,9 @@ public static class Scenes
 		menu._verticalButtonsSpacing = 1.5f;
 
 		Transform main = Object("MainPage", g.transform, -90).transform;
-		// with online battle RingMenu.Start stacks [5] (tutorial, or [6] end tutorial) on [4]: [4] lies behind
+		// RingMenu.Start stacks them; [5] (tutorial) and [6] (end tutorial) share a row, one shown at a time
 		string[] mainHandlers = { "NewGameMenu", "Battle", "ShowPauseSetting", "ShowReport", "ShowPauseInfo", "ShowTutorial", "EndTutorial" };
 		menu._verticalButtonsMain = mainHandlers.Select((h, i) => Button(h, main, 0, 4.5f - 1.5f * i, h).transform).ToArray();
-		menu._verticalButtonsMain[4].localPosition += new Vector3(0, 0, 0.5f);
 		Button("Info", main, -3, -6, "ShowPauseInfo");
 		Button("Collection", main, 0, -6, "ShowPauseCollection");
 		Button("Exit", main, 3, -6, "Exit");

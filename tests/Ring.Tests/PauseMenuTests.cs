@@ -24,6 +24,8 @@ namespace Ring.Tests
 			Assert.Equal(GameState.PAUSE, board._gameState);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(AudioListener.pause);
+			float[] rows = board._pauseMenu._verticalButtonsMain.Where(b => b.gameObject.activeSelf).Select(b => b.localPosition.y).ToArray();
+			Assert.Equal(rows.Length, rows.Distinct().Count());	// no shown button lies over another
 			TestScene.Do("turn cw");	// the paused board takes no move
 			Assert.Equal(1, TestScene.Profile.RingStateCount);
 
@@ -33,6 +35,20 @@ namespace Ring.Tests
 			Assert.False(AudioListener.pause);
 			TestScene.Do("turn cw");
 			Assert.Equal("4", TestScene.Profile.Score);
+			Host.SendQuit();
+		}
+
+		[Fact]
+		public void ADestroyedMenuHearsNoMoreEvents()
+		{
+			NumberRing board = StartSavedGame();
+			Object.Destroy(board._pauseMenu.gameObject);
+			Host.Step(1f / 30f);
+			foreach (string e in new[] { "Battle", "Multiplayer", "MultiplayerOnline", "ShowTutorial", "EndTutorial", "NewGame" })
+			{
+				Messenger.Broadcast(e);
+				Assert.Equal("Warning: Messenger: no listener for " + e, Debug.Lines.Last());
+			}
 			Host.SendQuit();
 		}
 

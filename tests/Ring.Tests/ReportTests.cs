@@ -34,6 +34,13 @@ namespace Ring.Tests
 			Assert.Equal("1 / 1", TestScene.Shown("Report/historyIndex"));
 			// risk response counts turns only: a flip-only game leaves every occupancy at 0
 			Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("0", TestScene.Shown("Report/TotalRiskResponse_" + i)));
+
+			// the good/bad-time indicators stand over the middle of the bar with the shortest/longest time, the first bar too
+			RingReport report = board._ringReport;
+			Transform[] bars = report._goodTimeBadTimeRatioBar;
+			report.GetRatioBarRT(bars, -4.25f, 2.47f, 0.25f, 3.4f, new[] { 4f, 1f, 2f, 2f, 2f, 2f, 2f, 2f });
+			Assert.Equal(bars[0].localPosition.x + bars[0].localScale.x * 2.47f / 2, report._badIndicator.localPosition.x, 4);
+			Assert.Equal(bars[1].localPosition.x + bars[1].localScale.x * 2.47f / 2, report._goodIndicator.localPosition.x, 4);
 			Host.SendQuit();
 		}
 

@@ -79,6 +79,7 @@ namespace Ring.Tests
 				TestScene.Do("type 3 12");
 				TestScene.Do("type 4 10");
 				TestScene.Do("type 5 EMP-7");
+				TestScene.Do("type 6 said \"hi\" \\ bye");
 				TestScene.Do("tap genderF");
 				TestScene.Do("tap submitForm");
 				Assert.Equal("Ada", TestScene.Profile.FirstName);
@@ -88,6 +89,7 @@ namespace Ring.Tests
 
 				Assert.True(Until(() => item.IsSubmitted && !item.IsSubmitting));
 				Assert.True(server.Reports.Single().IsSubmitted);
+				Assert.Equal("said \"hi\" \\ bye", SimpleJSON.JSON.Parse(server.Reports.Single().Json)["comment"].Value);
 				TestScene.Do("wait 6");	// the report's check sees it and offers a resubmission
 				Assert.Contains(Host.VisibleTexts(), t => t.Key == "Report/resubmit/label");
 				Host.SendQuit();

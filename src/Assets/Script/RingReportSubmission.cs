@@ -135,6 +135,9 @@ public class RingReportSubmission : MonoBehaviour {
 		}else if(_gender == "F"){
 			_genderFQuad.renderer.material = _genderSelectMaterial;
 			_genderMQuad.renderer.material = _genderUnselectMaterial;
+		}else{
+			_genderMQuad.renderer.material = _genderUnselectMaterial;
+			_genderFQuad.renderer.material = _genderUnselectMaterial;
 		}
 	}
 	

@@ -94,10 +94,10 @@ public class RingMenu : Nav_PauseMenu
 
 		if (_gameBoard.CanOnlineBattle) {
 			for (int i = 1; i < _verticalButtonsMain.Length; i++) {
-				if (i == 5) {
-					_verticalButtonsMain[5].localPosition = new Vector3(_verticalButtonsMain[5].localPosition.x, 
-						_verticalButtonsMain[4].localPosition.y, 
-						_verticalButtonsMain[5].localPosition.z);
+				if (i == 6) {
+					_verticalButtonsMain[6].localPosition = new Vector3(_verticalButtonsMain[6].localPosition.x, 
+						_verticalButtonsMain[5].localPosition.y, 
+						_verticalButtonsMain[6].localPosition.z);
 				} else {
 					_verticalButtonsMain[i].localPosition = new Vector3(_verticalButtonsMain[i].localPosition.x, 
 						_verticalButtonsMain[i - 1].localPosition.y - _verticalButtonsSpacing, 
@@ -470,7 +470,9 @@ public class RingMenu : Nav_PauseMenu
 		Messenger.RemoveListener ("LimitedTime_20", new Callback(LimitedTimePlay_20));
 		Messenger.RemoveListener ("LimitedTime_30", new Callback(LimitedTimePlay_30));
 		Messenger.RemoveListener ("NewGame", new Callback(NewGame));
+		Messenger.RemoveListener ("Battle", new Callback(Battle));
 		Messenger.RemoveListener ("Multiplayer", new Callback(Multiplayer));
+		Messenger.RemoveListener ("MultiplayerOnline", new Callback(MultiplayerOnline));
 		Messenger.RemoveListener ("Pause", new Callback(PauseGame));
 		Messenger.RemoveListener ("UnPause", new Callback(UnPauseGame));
 		Messenger.RemoveListener ("ShowPauseCollection", new Callback(ShowPauseCollection));
@@ -479,6 +481,8 @@ public class RingMenu : Nav_PauseMenu
 		Messenger.RemoveListener ("ShowReport", new Callback(ShowReport));
 		Messenger.RemoveListener ("ShowPauseInfo", new Callback(ShowPauseInfo));
 		Messenger.RemoveListener ("ShowPauseHelp", new Callback(ShowPauseHelp));
+		Messenger.RemoveListener ("ShowTutorial", new Callback(ShowTutorial));
+		Messenger.RemoveListener ("EndTutorial", new Callback(EndTutorial));
 		Messenger.RemoveListener ("Back", new Callback(Back));
 		Messenger.RemoveListener ("Exit", new Callback(MainMenu));
 		

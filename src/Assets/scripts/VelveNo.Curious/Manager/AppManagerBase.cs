@@ -97,6 +97,7 @@ namespace VelveNo.Curious.Service
 			tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 			tex.Apply();
 			_screenshot = tex.EncodeToPNG();
+			Destroy(tex);
 			Debug.Log("AppManagerBase.ScreenCapture(): " + _screenshot.Length + " bytes");
 		}
 	}

@@ -110,6 +110,7 @@ public class RingReport : MonoBehaviour
     public bool _isReferenced;
 
     public Task _calculationTask;
+    private Task _loadingTask;	// the loading animation of the last calculation started
     public Task _checkSubmitCompleteTask;
 
     public RingCalculator _ringCalculator = new RingCalculator();
@@ -1057,6 +1058,10 @@ public class RingReport : MonoBehaviour
             this._reportResubmitButton.gameObject.SetActive(false);
         }
 
+        if (this._calculationTask != null)
+            this._calculationTask.Stop();
+        if (this._loadingTask != null)
+            this._loadingTask.Stop();
         this._calculationTask = new Task(this.CalculateLastHistoryItemCoroutine(item), true);
         this._reportTimeStampText.text = item.ReportTimestamp;
 
@@ -1111,6 +1116,10 @@ public class RingReport : MonoBehaviour
             this._reportResubmitButton.gameObject.SetActive(false);
         }
 
+        if (this._calculationTask != null)
+            this._calculationTask.Stop();
+        if (this._loadingTask != null)
+            this._loadingTask.Stop();
         this._calculationTask = new Task(this.CalculateLastHistoryItemCoroutine(item), true);
         this._reportTimeStampText.text = item.ReportTimestamp;
 
@@ -1389,8 +1398,8 @@ public class RingReport : MonoBehaviour
     public string GetProfileJsonString()
     {
         RingUserProfile userProfile = this._appMgr.SelectedUserProfile;
-        string json = string.Format("\"profileID\": \"{0}\", \"firstName\": \"{1}\", \"lastName\": \"{2}\", \"dateOfBirth\": \"{3}\", \"gender\": \"{4}\", \"playHistoryCount\": \"{5}\", \"guid\": \"{6}\"",
-                -1, userProfile.FirstName, userProfile.LastName, userProfile.DateOfBirth, userProfile.Gender, userProfile.PlayHistoryCount,
+        string json = string.Format("\"profileID\": \"{0}\", \"firstName\": {1}, \"lastName\": {2}, \"dateOfBirth\": {3}, \"gender\": {4}, \"playHistoryCount\": \"{5}\", \"guid\": \"{6}\"",
+                -1, new JSONData(userProfile.FirstName), new JSONData(userProfile.LastName), new JSONData(userProfile.DateOfBirth), new JSONData(userProfile.Gender), userProfile.PlayHistoryCount,
                 userProfile.GUID);
         return json;
     }
@@ -1433,8 +1442,8 @@ public class RingReport : MonoBehaviour
 
             if (isSubmitting)
             {
-                reportsJson += ", \"employerRef\": \"" + item.EmployerRefStr + "\"";
-                reportsJson += ", \"comment\": \"" + item.Comment + "\"";
+                reportsJson += ", \"employerRef\": " + new JSONData(item.EmployerRefStr).ToString();
+                reportsJson += ", \"comment\": " + new JSONData(item.Comment).ToString();
                 reportsJson += ", \"reportInternalUploadMode\": \"submit\"";
             }
 
@@ -1471,8 +1480,8 @@ public class RingReport : MonoBehaviour
                 reportsJson += ", {" + item.ReportJSON;
             }
 
-            reportsJson += ", \"employerRef\": \"" + item.EmployerRefStr + "\"";
-            reportsJson += ", \"comment\": \"" + item.Comment + "\"";
+            reportsJson += ", \"employerRef\": " + new JSONData(item.EmployerRefStr).ToString();
+            reportsJson += ", \"comment\": " + new JSONData(item.Comment).ToString();
             if (item.IsSubmitting)
             {
                 reportsJson += ", \"reportInternalUploadMode\": \"submit\"";
@@ -1519,8 +1528,8 @@ public class RingReport : MonoBehaviour
                 json += ", {" + item.ReportJSON;
             }
 
-            json += ", \"employerRef\": \"" + item.EmployerRefStr + "\"";
-            json += ", \"comment\": \"" + item.Comment + "\"";
+            json += ", \"employerRef\": " + new JSONData(item.EmployerRefStr).ToString();
+            json += ", \"comment\": " + new JSONData(item.Comment).ToString();
             if (item.IsSubmitting)
             {
                 json += ", \"reportInternalUploadMode\": \"submit\"";
@@ -1549,8 +1558,8 @@ public class RingReport : MonoBehaviour
 
         if (isSubmission)
         {
-            reportsJson += ", \"employerRef\": \"" + item.EmployerRefStr + "\"";
-            reportsJson += ", \"comment\": \"" + item.Comment + "\"";
+            reportsJson += ", \"employerRef\": " + new JSONData(item.EmployerRefStr).ToString();
+            reportsJson += ", \"comment\": " + new JSONData(item.Comment).ToString();
             reportsJson += ", \"reportInternalUploadMode\": \"submit\"";
         }
 
@@ -1652,7 +1661,7 @@ public class RingReport : MonoBehaviour
             yield return 0;
         }
 
-        Task loadingTask = new Task(LoadingAnimation(), true);
+        Task loadingTask = this._loadingTask = new Task(LoadingAnimation(), true);
 
         yield return 0;
 
@@ -3229,14 +3238,14 @@ public class RingReport : MonoBehaviour
                     {
                         hasMax = true;
                         maxBarRT = RT[i];
-                        maxBarPos = firstBarPos + bar[i].localPosition.x * barWorldUnitLength / 2;
+                        maxBarPos = firstBarPos + bar[i].localScale.x * barWorldUnitLength / 2;
                     }
 
                     if (minBarRT > RT[i])
                     {
                         hasMin = true;
                         minBarRT = RT[i];
-                        minBarPos = firstBarPos + bar[i].localPosition.x * barWorldUnitLength / 2;
+                        minBarPos = firstBarPos + bar[i].localScale.x * barWorldUnitLength / 2;
                     }
                 }
             }
@@ -3685,7 +3694,7 @@ public class RingReport : MonoBehaviour
                 {
                     if (max == 0f || (min != 0f && max < count))
                     {
-                        min = count;
+                        max = count;
                     }
                 }
             }
