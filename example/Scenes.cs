@@ -224,7 +224,8 @@ public static class Scenes
 		form._commentQuad = Target("comment", g.transform, 0, -1, 0, 6, 2.5f).transform;
 		form._submitBtn = Target("submitForm", g.transform, -1.5f, -4, 0, 2, 1).transform;
 		form._cancelBtn = Target("cancelForm", g.transform, 1.5f, -4, 0, 2, 1).transform;
-		form._escapeSpace = Target("escape", g.transform, 0, 0, 1, 1, 1).transform;
+		// behind the fields and over the whole screen; its centre lies above the fields, where a tap reaches it
+		form._escapeSpace = Target("escape", g.transform, 0, 6.5f, 1, 9.1f, 29).transform;
 	}
 
 	/// <summary>The SDK demo scene: Demo and DemoAppManager, its buttons clicked with the mouse.</summary>

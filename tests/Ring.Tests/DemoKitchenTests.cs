@@ -15,6 +15,11 @@ namespace Ring.Tests
 			TestScene.Reset();
 			TestScene.Load("demo");
 			DemoAppManager app = DemoAppManager.Instance;
+			Debug.ClearLines();
+			TestScene.Do("click hideBanner");	// before any pause or quit wrote test.xml
+			TestScene.Do("click logout");
+			Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception: "));
+			Assert.Equal("input: logout", Host.VisibleTexts().Single(t => t.Key == "Demo/input").Value);
 
 			TestScene.Do("type 0 my high score");
 			TestScene.Do("click share");
@@ -55,6 +60,19 @@ namespace Ring.Tests
 				Assert.Empty(new Serializer().DeserializeFeedback());
 				Host.SendQuit();
 			}
+		}
+
+		[Fact]
+		public void TheKitchensTestWwwWritesThePageIntoTheDataFolder()
+		{
+			TestScene.Reset();
+			string page = Path.Combine(Path.GetTempPath(), "ring-tests-page-" + System.Environment.ProcessId + ".txt");
+			File.WriteAllText(page, "a page");
+			TestScene.Load("kitchen", "TestWWW", "_url=file://" + page);
+			TestScene.Do("wait 1");
+			Assert.Equal("a page", File.ReadAllText(Path.Combine(TestScene.DataPath, "text.txt")));
+			File.Delete(page);
+			Host.SendQuit();
 		}
 
 		[Fact]

@@ -188,6 +188,7 @@ public class Demo : MonoBehaviour {
 					break;
 				case "hideBanner":
 					AdsControl.Instance.HideBanner ();
+					if (!File.Exists (_dynTestFilename)) break;	// nothing paused or quit yet
 					sr = new StreamReader (_dynTestFilename);
 					fileContext = sr.ReadToEnd ();
 					sr.Close ();
@@ -208,6 +209,7 @@ public class Demo : MonoBehaviour {
 					break;
 				case "logout":
 					_appMgr._facebook.Logout();
+					if (!File.Exists (_dynTestFilename)) break;
 					sr = new StreamReader(_dynTestFilename);
 					fileContext = sr.ReadToEnd();
 					sr.Close();

@@ -89,7 +89,7 @@ public class TestFields : MonoBehaviour {
 			if(i > 0){
 				fieldsString = fieldsString + ",\n";
 			}
-			fieldsString = fieldsString + "ADD COLUMN `" + fieldName + "` " + columnType + " NULL COMMENT '' AFTER `" + previous + "`";
+			fieldsString = fieldsString + "ADD COLUMN `" + fieldName + "` " + columnType + " NULL COMMENT ''" + (i > 0 ? " AFTER `" + previous + "`" : string.Empty);
 			previous = fieldName;
 		}
 		string scriptString = "ALTER TABLE `curiousapp`.`" + ToSQLColumn(mytype.Name) + "` \n" + fieldsString + ";";
@@ -102,7 +102,7 @@ public class TestFields : MonoBehaviour {
 		for(int i = 0, j = fields.Length; i < j; i++){
 			string fieldName = fields[i].Name;
 			fieldName = ToSQLColumn(fieldName);
-			fieldsString = fieldsString + fieldName + " = ? AND ";
+			fieldsString = fieldsString + (i > 0 ? " AND " : string.Empty) + fieldName + " = ?";
 		}
 		fieldsString = "WHERE " + fieldsString;
 		File.WriteAllText(Application.persistentDataPath + "/" + mytype.Name + "FieldsForSQLWhereClause.txt", fieldsString);
@@ -114,7 +114,7 @@ public class TestFields : MonoBehaviour {
 				Debug.LogError(fieldName[i] + " at " + i + " is upper.");
 				char uppper = fieldName[i];
 				fieldName = fieldName.Remove(i, 1);
-				fieldName = fieldName.Insert(i, "_" + char.ToLower(uppper));
+				fieldName = fieldName.Insert(i, (i > 0 ? "_" : string.Empty) + char.ToLower(uppper));
 			}
 		}
 		return fieldName;

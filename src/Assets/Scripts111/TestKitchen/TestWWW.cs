@@ -5,7 +5,7 @@ using System.IO;
 public class TestWWW : MonoBehaviour {
 
 	public string _url;
-	private static string PATH = Application.persistentDataPath + "\\text.txt";
+	private static string PATH { get { return Path.Combine(Application.persistentDataPath, "text.txt"); } }
 
 	// Use this for initialization
 	void Start () {
