@@ -38,12 +38,10 @@ namespace Ring.Tests
 			Vector3 scale = Vector3.zero;
 			NumberRing board = TestScene.StartRing(p =>
 			{
-				foreach (ThemeDefinition theme in Scenes.Board.GetComponent<ThemeSelector>()._themes)
-				{
-					theme._periodStartMMDD = DateTime.Today.AddDays(-1).ToString("MMdd");
-					theme._periodEndMMDD = DateTime.Today.AddDays(1).ToString("MMdd");
-					scale = theme._themeParentTransform.GetChild(theme._themeParentTransform.childCount - 1).localScale;
-				}
+				ThemeDefinition theme = Scenes.Board.GetComponent<ThemeSelector>()._themes[0];	// today's theme from now on
+				theme._periodStartMMDD = DateTime.Today.AddDays(-1).ToString("MMdd");
+				theme._periodEndMMDD = DateTime.Today.AddDays(1).ToString("MMdd");
+				scale = theme._themeParentTransform.GetChild(theme._themeParentTransform.childCount - 1).localScale;
 			});
 			TestScene.Do("wait 1");
 			Transform decoration = board.ThemeItems.Last();	// the board shows it from the start
