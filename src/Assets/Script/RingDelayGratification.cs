@@ -133,12 +133,12 @@ public class RingDelayGratification
         var dgRingMoves = new DGRingMove[6];
         var preMovedStates = ringState.PreMovedStates();
 
-        int maxOccupiedCount = 0;
+        int maxMergeCount = 0;
         for (int n = 0; n < preMovedStates.Length; ++n)
         {
-            if (preMovedStates[n].MergeCount > maxOccupiedCount)
+            if (preMovedStates[n].MergeCount > maxMergeCount)
             {
-                maxOccupiedCount = preMovedStates[n].MergeCount;
+                maxMergeCount = preMovedStates[n].MergeCount;
             }
         }
 
@@ -146,7 +146,7 @@ public class RingDelayGratification
         for (int n = 0; n < dgRingMoves.Length; ++n)
         {
             dgRingMoves[n] = new DGRingMove(preMovedStates[n].UsedMove, OptimalLabel.NON_OPTIMAL);
-            if (preMovedStates[n].MergeCount == maxOccupiedCount)
+            if (preMovedStates[n].MergeCount == maxMergeCount)
             {
                 numberOfOneStepGratification++;
                 dgRingMoves[n].Label = OptimalLabel.ONE_STEP_OPTIMAL;
@@ -172,12 +172,12 @@ public class RingDelayGratification
             allTakeOneMoreSteps[5 + 6 * n] = new RingState(preMovedStates[n], RingMove.FLIP_LEFT);
         }
 
-        int maxOccupiedCountTwoStep = 0;
+        int maxMergeCountTwoStep = 0;
         for (int n = 0; n < allTakeOneMoreSteps.Length; ++n)
         {
-            if (preMovedStates[n / 6].MergeCount + allTakeOneMoreSteps[n].MergeCount > maxOccupiedCountTwoStep)
+            if (preMovedStates[n / 6].MergeCount + allTakeOneMoreSteps[n].MergeCount > maxMergeCountTwoStep)
             {
-                maxOccupiedCountTwoStep = preMovedStates[n / 6].MergeCount + allTakeOneMoreSteps[n].MergeCount;
+                maxMergeCountTwoStep = preMovedStates[n / 6].MergeCount + allTakeOneMoreSteps[n].MergeCount;
             }
         }
 
@@ -187,7 +187,7 @@ public class RingDelayGratification
             bool isSuccess = false;
             for (int j = 0; j < 6; j++)
             {
-                if (preMovedStates[n].MergeCount + allTakeOneMoreSteps[6 * n + j].MergeCount == maxOccupiedCountTwoStep)
+                if (preMovedStates[n].MergeCount + allTakeOneMoreSteps[6 * n + j].MergeCount == maxMergeCountTwoStep)
                 {
                     isSuccess = true;
                 }
@@ -257,7 +257,7 @@ public class RingDelayGratification
 
                 if ((dgRingMoves[n].Label & OptimalLabel.ONE_STEP_OPTIMAL) == OptimalLabel.ONE_STEP_OPTIMAL)
                 {
-                    if (maxOccupiedCount == 0)
+                    if (maxMergeCount == 0)
                     {
                         switch (ringState.UsedMove)
                         {
@@ -324,7 +324,7 @@ public class RingDelayGratification
 
                 if ((dgRingMoves[n].Label & OptimalLabel.TWO_STEP_OPTIMAL) == OptimalLabel.TWO_STEP_OPTIMAL)
                 {
-                    if (maxOccupiedCountTwoStep == 0)
+                    if (maxMergeCountTwoStep == 0)
                     {
                         switch (ringState.UsedMove)
                         {

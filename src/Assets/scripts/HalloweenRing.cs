@@ -26,18 +26,16 @@ public class HalloweenRing : RingBase {
 	public Transform _itemBoyMerge;
 	public Transform _itemGhostMerge;
 
-	static Dictionary<string, int> gn;
-
 	public override void Start() {
 		base.Start();
-		Vector2 UpperScreen = (Vector2)Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
+		Vector2 UpperScreen = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
 		_topLeftTransform.localPosition = new Vector3 (4.65f - UpperScreen.x, _topLeftTransform.localPosition.y, _topLeftTransform.localPosition.z);
 		_topRightTransform.localPosition = new Vector3 (UpperScreen.x - 0.9f, _topRightTransform.localPosition.y, _topRightTransform.localPosition.z);
 	}
 
 	public override void Update() {
 		base.Update();
-		if (_appMgr._facebook.FBStatus > 3) return;
+		if (_appMgr._facebook.FBStatus > FacebookConnectStatus.Connect_Success) return;
 
 		if (shareEnable) {
 			_ringShare.ScreenShot();
@@ -186,8 +184,8 @@ public class HalloweenRing : RingBase {
 			break;
 		}
 
-		_particleSystem.localPosition = new Vector3(_scoreTransform.localPosition.x + ((TextMesh)_scoreTransform.GetComponent<TextMesh>()).renderer.bounds.size.x / 2f, _particleSystem.localPosition.y, _particleSystem.localPosition.z);
-		_particleSystem.localScale = new Vector3(((TextMesh)_scoreTransform.GetComponent<TextMesh>()).renderer.bounds.size.x / 2.5f, _particleSystem.localScale.y, _particleSystem.localScale.z);
+		_particleSystem.localPosition = new Vector3(_scoreTransform.localPosition.x + _scoreTransform.GetComponent<TextMesh>().renderer.bounds.size.x / 2f, _particleSystem.localPosition.y, _particleSystem.localPosition.z);
+		_particleSystem.localScale = new Vector3(_scoreTransform.GetComponent<TextMesh>().renderer.bounds.size.x / 2.5f, _particleSystem.localScale.y, _particleSystem.localScale.z);
 
 		if (Input.GetKeyDown (KeyCode.T)) {
 			_initTutorial = true;
@@ -252,7 +250,7 @@ public class HalloweenRing : RingBase {
 		int layerMask = 256;
 		if (Physics.Raycast (Camera.main.ScreenPointToRay (inputPos), out hit, 15f, layerMask)) {
 			Collider hitInfo = hit.collider;
-			(hitInfo.gameObject.GetComponent<Animator>()).SetTrigger("hit");
+			hitInfo.gameObject.GetComponent<Animator>().SetTrigger("hit");
 		}
 	}
 
@@ -265,7 +263,6 @@ public class HalloweenRing : RingBase {
 
 	IEnumerator ScareAnim(float timeLimit) {
 		_isWinGame = false;
-		float _timeLimit = timeLimit;
 		for (int i = 0; i < _dynMergeIndexList.Count; i++) {
 			int index = _dynMergeIndexList[i];
 			SetAnimItemScare(index, _dynExternalIntList[index]);
@@ -291,7 +288,7 @@ public class HalloweenRing : RingBase {
 				break;
 			default:
 				timer = 0f;
-				while (timer < _timeLimit) {
+				while (timer < timeLimit) {
 					yield return 0;
 					timer += Time.deltaTime;
 				}
@@ -300,7 +297,7 @@ public class HalloweenRing : RingBase {
 		}
 		else {
 			float timer = 0f;
-			while (timer < _timeLimit) {
+			while (timer < timeLimit) {
 				yield return 0;
 				timer += Time.deltaTime;
 			}
@@ -315,19 +312,18 @@ public class HalloweenRing : RingBase {
 	}
 
 	IEnumerator MergeAnim(float timeLimit) {
-		float _timerLimit = timeLimit;
 		for (int i = 0; i < _dynMergeIndexList.Count; i++) {
 			int index = _dynMergeIndexList[i];
 			if (_dynIndicatorInner) {
-				StartCoroutine(ItemTranslate (_externalItemList[index].FindChild("anim"), Vector3.zero, new Vector3 (0, -0.9f, 0), _timerLimit));
+				StartCoroutine(ItemTranslate (_externalItemList[index].FindChild("anim"), Vector3.zero, new Vector3 (0, -0.9f, 0), timeLimit));
 			} else {
-				StartCoroutine(ItemTranslate (_internalItemList[index].FindChild("anim"), Vector3.zero, new Vector3 (0, 1f, 0), _timerLimit));
+				StartCoroutine(ItemTranslate (_internalItemList[index].FindChild("anim"), Vector3.zero, new Vector3 (0, 1f, 0), timeLimit));
 		
 			}
 		}
 
 		float timer = 0f;
-		while (timer < _timerLimit) {
+		while (timer < timeLimit) {
 			yield return 0;
 			timer += Time.deltaTime;
 		}
@@ -358,7 +354,7 @@ public class HalloweenRing : RingBase {
 			MergeAnimAt(!_dynIndicatorInner, index, number);
 		}
 
-		((Animator)_scoreImageTransform.GetComponent<Animator>()).SetTrigger("merge");
+		_scoreImageTransform.GetComponent<Animator>().SetTrigger("merge");
 
 		if (_gameState != GameState.TUTORIAL) {
 			_mergeEnd = true;
@@ -407,12 +403,12 @@ public class HalloweenRing : RingBase {
 			_internalItemList[index].FindChild("anim").FindChild("img").GetComponent<Animator>().SetTrigger("idle");
 			_externalItemList[index].FindChild("anim").FindChild("img").GetComponent<Animator>().SetTrigger("idle");
 			_internalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("eat_" + exponent);
-			((BoxCollider)_internalItemList[index].FindChild("img").GetComponent<BoxCollider>()).enabled = true;
+			_internalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = true;
 		} else {
 			_internalItemList[index].FindChild("anim").FindChild("img").GetComponent<Animator>().SetTrigger("idle");
 			_externalItemList[index].FindChild("anim").FindChild("img").GetComponent<Animator>().SetTrigger("idle");
 			_externalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("eat_" + exponent);
-			((BoxCollider)_externalItemList[index].FindChild("img").GetComponent<BoxCollider>()).enabled = true;
+			_externalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = true;
 		}
 	}
 
@@ -447,10 +443,10 @@ public class HalloweenRing : RingBase {
 	public void SetItemIdle(bool external, int index) {
 		if (external) {
 			_externalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("idle");
-			((BoxCollider)_externalItemList[index].FindChild("img").GetComponent<BoxCollider>()).enabled = false;
+			_externalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = false;
 		} else {
 			_internalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("idle");
-			((BoxCollider)_internalItemList[index].FindChild("img").GetComponent<BoxCollider>()).enabled = false;
+			_internalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = false;
 		}
 	}
 
@@ -458,11 +454,11 @@ public class HalloweenRing : RingBase {
 		if (external) {
 			int exponent = (int)Mathf.Log(number, 2);
 			_externalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("def_" + exponent);
-			((BoxCollider)_externalItemList[index].FindChild("img").GetComponent<BoxCollider>()).enabled = true;
+			_externalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = true;
 		} else {
 			int exponent = (int)Mathf.Log(number, 2);
 			_internalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("def_" + exponent);
-			((BoxCollider)_internalItemList[index].FindChild("img").GetComponent<BoxCollider>()).enabled = true;
+			_internalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = true;
 		}
 	}
 
@@ -769,10 +765,10 @@ public class HalloweenRing : RingBase {
 			_internalItemList.Clear();
 
 			for (int i = 0; i < _numOfDivision; i++) {
-				Transform tmp = CreateTransform(_externalItemTransform, "item_" + i, _externalItemGameObject.transform, _externalItemTransformScale, RandomCircle(Vector3.zero, _externalItemPosRadius, i * _dynAnglePerDivison), new Vector3(0f, 0f, 0 - i * _dynAnglePerDivison));
+				Transform tmp = CreateTransform(_externalItemTransform, "item_" + i, _externalItemGameObject.transform, _externalItemTransformScale, RandomCircle(Vector3.zero, _externalItemPosRadius, i * _dynAnglePerDivison), new Vector3(0f, 0f, -i * _dynAnglePerDivison));
 				_externalItemList.Add (tmp);
 
-				tmp = CreateTransform(_internalItemTransform, "item_" + i, _internalItemGameObject.transform, _internalItemTransformScale, RandomCircle(Vector3.zero, _internalItemPosRadius, i * _dynAnglePerDivison), new Vector3(0f, 0f, 0 - i * _dynAnglePerDivison));
+				tmp = CreateTransform(_internalItemTransform, "item_" + i, _internalItemGameObject.transform, _internalItemTransformScale, RandomCircle(Vector3.zero, _internalItemPosRadius, i * _dynAnglePerDivison), new Vector3(0f, 0f, -i * _dynAnglePerDivison));
 				_internalItemList.Add (tmp);
 			}
 	}
@@ -781,11 +777,11 @@ public class HalloweenRing : RingBase {
 		if (external) {
 			int exponent = (int)Mathf.Log(number, 2);
 			_externalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("add_" + exponent);
-			((BoxCollider)(_externalItemList[index].FindChild("img").GetComponent<BoxCollider>())).enabled = true;
+			_externalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = true;
 		} else {
 			int exponent = (int)Mathf.Log(number, 2);
 			 _internalItemList[index].FindChild("img").GetComponent<Animator>().SetTrigger("add_" + exponent);
-			((BoxCollider)(_internalItemList[index].FindChild("img").GetComponent<BoxCollider>())).enabled = true;
+			_internalItemList[index].FindChild("img").GetComponent<BoxCollider>().enabled = true;
 		}
 	}
 }

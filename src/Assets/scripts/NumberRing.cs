@@ -30,13 +30,13 @@ public class NumberRing: RingBase {
 	public override void Start(){
 		base.Start();
 
-		Vector2 worldLeftTop = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
+		Vector2 worldRightTop = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
 
-		_topLeftTransform.localPosition = new Vector3(-worldLeftTop.x,
+		_topLeftTransform.localPosition = new Vector3(-worldRightTop.x,
 			_topLeftTransform.localPosition.y,
 			_topLeftTransform.localPosition.z);
 		
-		_topRightTransform.localPosition = new Vector3(worldLeftTop.x,
+		_topRightTransform.localPosition = new Vector3(worldRightTop.x,
 			_topRightTransform.localPosition.y,
 			_topRightTransform.localPosition.z);
 
@@ -201,8 +201,8 @@ public class NumberRing: RingBase {
 			}
 
 			if (Input.touchCount > 0){
-				Touch touch2 = Input.GetTouch(0);
-				if (touch2.phase == TouchPhase.Ended){
+				Touch touch = Input.GetTouch(0);
+				if (touch.phase == TouchPhase.Ended){
 					ButtonSwitch(Input.GetTouch(0).position);
 				}
 			}
@@ -462,10 +462,10 @@ public class NumberRing: RingBase {
 				}else{
 					_tutorialItem.StringPopUp(true, 1, _stringFlipMergeEN, new Vector3(0.3f, 0.8f, -0.5f), new Vector3(0.8f, 0.8f, 1f), 3f);
 				}
-				float tmpf = 0f;
-				while(tmpf < 3){
+				float popUpTimer = 0f;
+				while(popUpTimer < 3){
 					yield return 0;
-					tmpf += Time.deltaTime;
+					popUpTimer += Time.deltaTime;
 				}
 				break;
 			default:
@@ -662,15 +662,15 @@ public class NumberRing: RingBase {
 			break;
 
 		case TutorialNumber.TWO:
-			float tmpf1 = 0f;
-			while(tmpf1 < 0.5f){yield return 0; tmpf1 += Time.deltaTime;}
+			float stepTwoTimer = 0f;
+			while(stepTwoTimer < 0.5f){yield return 0; stepTwoTimer += Time.deltaTime;}
 
 			AddNumberAnimAt(true, 7, 2);
 			_dynExternalIntList[7] = 2;
 			_dynExternalOrderList.Remove(7);
 
-			tmpf1 = 0f;
-			while(tmpf1 < 1f){yield return 0; tmpf1 += Time.deltaTime;}
+			stepTwoTimer = 0f;
+			while(stepTwoTimer < 1f){yield return 0; stepTwoTimer += Time.deltaTime;}
 
 			_tutorialNumber = TutorialNumber.THREE;
 			_tutorialState = TutorialState.TUTORIAL_WAIT_FOR_INPUT;
@@ -680,8 +680,8 @@ public class NumberRing: RingBase {
 			break;
 
 		case TutorialNumber.THREE:
-			float tmpf2 = 0f;
-			while(tmpf2 < 1f){yield return 0; tmpf2 += Time.deltaTime;}
+			float stepThreeTimer = 0f;
+			while(stepThreeTimer < 1f){yield return 0; stepThreeTimer += Time.deltaTime;}
 
 			AddNumberAnimAt(true, 1, 2);
 			_dynExternalIntList[1] = 2;
@@ -716,8 +716,8 @@ public class NumberRing: RingBase {
 			break;
 		
 		case TutorialNumber.BATTLE_ONE:
-			float tmpf = 0f;
-			while(tmpf < 0.5f){yield return 0; tmpf += Time.deltaTime;}
+			float battleOneTimer = 0f;
+			while(battleOneTimer < 0.5f){yield return 0; battleOneTimer += Time.deltaTime;}
 
 			AddNumberAnimAt(true, 1, 2);
 			_dynExternalIntList[1] = 2;
@@ -739,16 +739,16 @@ public class NumberRing: RingBase {
 			while(hintTimer < 3){yield return 0; hintTimer += Time.deltaTime;}
 			_tutorialItem.HandClockwise(false);
 
-			float counter1 = 0f;
-			while(counter1 < 3f){yield return 0; counter1 += Time.deltaTime;}
+			hintTimer = 0f;
+			while(hintTimer < 3f){yield return 0; hintTimer += Time.deltaTime;}
 			
 			_tutorialNumber = TutorialNumber.BATTLE_TWO;
 			_tutorialState = TutorialState.TUTORIAL_WAIT_FOR_INPUT;
 			break;
 
 		case TutorialNumber.BATTLE_TWO:
-			float tmpf4 = 0f;
-			while(tmpf4 < 0.5f){yield return 0; tmpf4 += Time.deltaTime;}
+			float battleTwoTimer = 0f;
+			while(battleTwoTimer < 0.5f){yield return 0; battleTwoTimer += Time.deltaTime;}
 
 			AddNumberAnimAt(true, 7, 2);
 			_dynExternalIntList[7] = 2;
@@ -765,8 +765,8 @@ public class NumberRing: RingBase {
 			break;
 
 		case TutorialNumber.BATTLE_THREE:
-			float tmpf3 = 0f;
-			while(tmpf3 < 0.5f){yield return 0; tmpf3 += Time.deltaTime;}
+			float battleThreeTimer = 0f;
+			while(battleThreeTimer < 0.5f){yield return 0; battleThreeTimer += Time.deltaTime;}
 
 			AddNumberAnimAt(true, 1, 2);
 			_dynExternalIntList[1] = 2;
@@ -791,8 +791,8 @@ public class NumberRing: RingBase {
 				TurnPlaneFlip();
 			}
 			
-			float counter2 = 0f;
-			while(counter2 < 1.5f){yield return 0; counter2 += Time.deltaTime;}
+			float battleFourTimer = 0f;
+			while(battleFourTimer < 1.5f){yield return 0; battleFourTimer += Time.deltaTime;}
 
 			_tutorialItem.TutorialEndPlaneOn(true);
 			

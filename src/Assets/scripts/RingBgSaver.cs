@@ -25,7 +25,7 @@ public class RingBgSaver
 
 	public void RestartAutoSave()
 	{
-		Debug.Log( "BgSaveMgr.RestartAutoSave" );
+		Debug.Log( "RingBgSaver.RestartAutoSave" );
 		bgAutoSaveMgr.DoWork += new DoWorkEventHandler( bgWorker_autoSave );
 		bgAutoSaveMgr.RunWorkerCompleted += new RunWorkerCompletedEventHandler( bgWorker_autoSaveCompleted );
 		if ( ! bgAutoSaveMgr.IsBusy )	// when it is completed and re-run including Cancel State
@@ -34,7 +34,7 @@ public class RingBgSaver
 
 	public void StopAutoSave()
 	{
-		Debug.Log( "BgSaveMgr.StopAutoSave" );
+		Debug.Log( "RingBgSaver.StopAutoSave" );
 		bgAutoSaveMgr.DoWork -= ( new DoWorkEventHandler( bgWorker_autoSave ) );
 		bgAutoSaveMgr.RunWorkerCompleted -= ( new RunWorkerCompletedEventHandler( bgWorker_autoSaveCompleted ) );
 		bgAutoSaveMgr.CancelAsync();
@@ -43,7 +43,7 @@ public class RingBgSaver
 	private void bgWorker_autoSaveCompleted( object sender, RunWorkerCompletedEventArgs e )
 	{
 		if ( e.Error != null )
-			Debug.LogError( "GameService.bgWorker_autoSaveCompleted: " + e.Error );
+			Debug.LogError( "RingBgSaver.bgWorker_autoSaveCompleted: " + e.Error );
 		if ( ! bgAutoSaveMgr.IsBusy ) {
 			bgAutoSaveMgr.RunWorkerAsync();
 			Debug.Log( "Start Background auto save" );
@@ -52,13 +52,13 @@ public class RingBgSaver
 
 	private void bgWorker_autoSave( object sender, DoWorkEventArgs e )
 	{
-		Debug.Log( "GameService.bgWorker_autoSave: Sleep " + period + "ms" );
+		Debug.Log( "RingBgSaver.bgWorker_autoSave: Sleep " + period + "ms" );
 		Thread.Sleep( period );	// on the worker's thread: the completion runs on the thread that started the save
-		Debug.Log( "GameService.bgWorker_autoSave: start" );
+		Debug.Log( "RingBgSaver.bgWorker_autoSave: start" );
 		lock ( _appMgr ) {
 			if ( this._appMgr.DataMgr != null )
 				this._appMgr.DataMgr.SaveCompleteCurrentUser();
 		}
-		Debug.Log( "GameService.bgWorker_autoSave: Finish" );
+		Debug.Log( "RingBgSaver.bgWorker_autoSave: Finish" );
 	}
 }

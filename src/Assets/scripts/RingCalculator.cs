@@ -11,13 +11,13 @@ public class RingCalculator
         {
             for(int i=0,n=profile.PlayHistoryCount;i<n;i++)
             {
-                TALVEFEN.Ring.RingPlayHistoryItemProxy prxoy = null;
-                if(!profile.TryGetCompleteOrLoadedPlayHistoryItemProxy(i,out prxoy))
+                TALVEFEN.Ring.RingPlayHistoryItemProxy proxy = null;
+                if(!profile.TryGetCompleteOrLoadedPlayHistoryItemProxy(i,out proxy))
                 {
                     Debug.LogError("RingCalculator: CalculateStatistics() - item " + i + " is not complete nor loaded");
                     return;
                 }
-                this.CalculateStatistics(prxoy, ringStatistics);
+                this.CalculateStatistics(proxy, ringStatistics);
             }
         }
 
@@ -25,7 +25,7 @@ public class RingCalculator
         {
             for(int i=0,n=profile.RingStateCount;i<n;i++)
             {
-                this.CalculateStatistics(profile.RingState[i] as RingState, ringStatistics);
+                this.CalculateStatistics(profile.RingState[i], ringStatistics);
             }
         }
     }
@@ -34,7 +34,7 @@ public class RingCalculator
     {
         for(int i = 0, n = playHistory.RingStateCount; i < n; i++)
         {
-            this.CalculateStatistics(playHistory.RingState[i] as RingState, ringStatistics);
+            this.CalculateStatistics(playHistory.RingState[i], ringStatistics);
         }
     }
 

@@ -79,7 +79,7 @@ public class RingCsv : MonoBehaviour
 		_ringCalculator.CalculateStatistics(state, _ringStatistics, rts, counts);
     }
 
-	public void GetHistroyStatistics(TALVEFEN.Ring.RingPlayHistoryItemProxy item){
+	public void GetHistoryStatistics(TALVEFEN.Ring.RingPlayHistoryItemProxy item){
 		_ringCalculator.CalculateStatistics (item, _ringStatistics);
 	}
 
@@ -111,17 +111,17 @@ public class RingCsv : MonoBehaviour
                     int stateCount = item.RingStateCount;
                     if(stateCount > 0)
                     {
-                        RingCsvClient client0 = RingCsvClient.CreateCsvClient((item.RingState[0] as RingState), item);
+                        RingCsvClient client0 = RingCsvClient.CreateCsvClient(item.RingState[0], item);
                         csvFile.Append(client0);
                         
                         for(int j = 1; j < stateCount; j++)
                         {
                             float[] Rts = new float[7];
                             int[] counts = new int[7];
-                            this.GetStatistics((item.RingState[j] as RingState), Rts, counts);
+                            this.GetStatistics(item.RingState[j], Rts, counts);
                             
-                            RTstatistic[] rts = GetPattern(item.RingState[j] as RingState);
-                            RingCsvClient client = RingCsvClient.CreateCsvClient((item.RingState[j] as RingState), Rts, counts, rts, this._ringStatistics);
+                            RTstatistic[] rts = GetPattern(item.RingState[j]);
+                            RingCsvClient client = RingCsvClient.CreateCsvClient(item.RingState[j], Rts, counts, rts, this._ringStatistics);
                             csvFile.Append(client);
                         }
                     }
@@ -162,17 +162,17 @@ public class RingCsv : MonoBehaviour
 					int stateCount = item.RingStateCount;
 					if(stateCount > 0)
 					{
-						RingCsvClient client0 = RingCsvClient.CreateCsvClient((item.RingState[0] as RingState), item);
+						RingCsvClient client0 = RingCsvClient.CreateCsvClient(item.RingState[0], item);
 						csvFile.Append(client0);
 						
 						for(int j = 1; j < stateCount; j++)
 						{
 							float[] Rts = new float[7];
 							int[] counts = new int[7];
-							this.GetStatistics((item.RingState[j] as RingState), Rts, counts);
+							this.GetStatistics(item.RingState[j], Rts, counts);
 							
-							RTstatistic[] rts = GetPattern(item.RingState[j] as RingState);
-							RingCsvClient client = RingCsvClient.CreateCsvClient((item.RingState[j] as RingState), Rts, counts, rts, this._ringStatistics);
+							RTstatistic[] rts = GetPattern(item.RingState[j]);
+							RingCsvClient client = RingCsvClient.CreateCsvClient(item.RingState[j], Rts, counts, rts, this._ringStatistics);
 							csvFile.Append(client);
 						}
 					}

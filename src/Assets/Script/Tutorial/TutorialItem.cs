@@ -394,11 +394,9 @@ public class TutorialItem : MonoBehaviour {
 		_touchHandTransform.renderer.material.color = new Color(Color.white.r, Color.white.g, Color.white.b, 0);
 	}
 	
-	public IEnumerator Indicating(Transform transform, Vector3 _originScale, float _timeLimit)
+	public IEnumerator Indicating(Transform transform, Vector3 originScale, float timeLimit)
 	{
-		Vector3 originScale = _originScale;
-		Vector3 endScale = _originScale * 1.5f;
-		float timeLimit = _timeLimit;
+		Vector3 endScale = originScale * 1.5f;
 		int numOfTime = 2;
 		
 		for(int i=0;i<numOfTime;i++)
@@ -447,10 +445,10 @@ public class TutorialItem : MonoBehaviour {
 		_flipLightEnd = true;
 	}
 	
-	public void IndicatingStart(Transform transfrom, Vector3 scale, float timeLimit)
+	public void IndicatingStart(Transform transform, Vector3 scale, float timeLimit)
 	{
 		_indicatingStop = false;
-		StartCoroutine(Indicating(transfrom, scale, timeLimit));
+		StartCoroutine(Indicating(transform, scale, timeLimit));
 	}
 
 	#region Clockwise

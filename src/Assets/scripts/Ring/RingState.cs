@@ -563,7 +563,6 @@ namespace VelveNo.Curious.Ring
 					str += ", " + _preMoveState[i];
 				}
 			}
-			str += string.Empty;
 			return str;
 		}
 		public string GetPosStateString() {
@@ -575,33 +574,28 @@ namespace VelveNo.Curious.Ring
 					str += ", " + _posState[i];
 				}
 			}
-			str += string.Empty;
 			return str;
 		}
 
 		public string ToJSON() {
-			string state0 = string.Empty + _preMoveState[0];
+			string preExt = string.Empty + _preMoveState[0];
 			for (int i = 1; i < 8; i++) {
-				state0 += ","+_preMoveState[i];
+				preExt += ","+_preMoveState[i];
 			}
-			string state1 = string.Empty + _preMoveState[8];
+			string preInt = string.Empty + _preMoveState[8];
 			for (int i = 1; i < 8; i++) {
-				state1 += ","+_preMoveState[8+i];
+				preInt += ","+_preMoveState[8+i];
 			}
-			string preExt = state0;
-			string preInt = state1;
 			
 			
-			string posExt0 = string.Empty + _posState[0];
+			string posExt = string.Empty + _posState[0];
 			for (int i = 1; i < 8; i++) {
-				posExt0 += ","+_posState[i];
+				posExt += ","+_posState[i];
 			}
-			string posInt0 = string.Empty + _posState[8];
+			string posInt = string.Empty + _posState[8];
 			for (int i = 1; i < 8; i++) {
-				posInt0 += ","+_posState[8+i];
+				posInt += ","+_posState[8+i];
 			}
-			string posExt = posExt0;
-			string posInt = posInt0;
 			
 			string jsonstr = string.Format (System.Globalization.CultureInfo.InvariantCulture,
 				"\"preExt\":[{0}], \"preInt\":[{1}], \"posExt\":[{2}], \"posInt\":[{3}]" +

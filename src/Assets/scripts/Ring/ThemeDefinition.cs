@@ -31,7 +31,7 @@ namespace VelveNo.Curious.Ring
 		internal bool IsActive {
 			get { return _dynIsActive; }
 		}
-		internal AudioClip ThemAudioClip {
+		internal AudioClip ThemeAudioClip {
 			get { return _themeAudioClip; }
 		}
 		

@@ -509,7 +509,7 @@ public class RingBase : MonoBehaviour
 	// Show banner every 5 seconds, 3 times
 	public IEnumerator ShowBannerCountdown()
 	{
-		float timer = (5);     
+		float timer = 5;     
 		
 		while(timer >= 0)
 		{         
@@ -1040,12 +1040,11 @@ public class RingBase : MonoBehaviour
 		
 		float StartAngle = _isTurnExternal ? _externalRing.localEulerAngles.z : _internalRing.localEulerAngles.z;
 		
-		float _timerLimit = timerLimit; // Change this value to adjust the time
-		float _timerMultiple = 1 / _timerLimit;
+		float _timerMultiple = 1 / timerLimit;
 		
 		float timer = 0;
 		
-		while (timer < _timerLimit) 
+		while (timer < timerLimit) 
 		{	
 			
 			if(_isTurnExternal)
@@ -1206,11 +1205,11 @@ public class RingBase : MonoBehaviour
 	#endregion
 	
 	/// <summary>
-	///  OnSeleceFlip() Methods.
+	///  OnSelectFlip() Methods.
 	///  Below are methods which are called when the Flip get selected.
 	///  OnSelectFlip() ds direct called from RingScreen.cs
 	/// </summary>
-	#region OnSeleceFlip Methods
+	#region OnSelectFlip Methods
 	protected void OnSelectFlip(Vector3 inputPos)
 	{
 		Vector3 thisPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -1414,7 +1413,7 @@ public class RingBase : MonoBehaviour
 	/// <summary>
 	///  Flip Method.
 	///  Below are methods and coroutine for flipping.
-	///  FlipAnim() ds a coroutine using RingMoveAgent and Inspecter of RingMove
+	///  FlipAnim() ds a coroutine using RingMoveAgent and Inspector of RingMove
 	/// </summary>
 	
 	#region Flip Methods
@@ -2071,7 +2070,7 @@ public class RingBase : MonoBehaviour
 	///  Protected methods and coroutines, which are used in all child classes.
 	///  Ususally ds building blocks such as animation or operation
 	/// </summary>
-	#region Protected / private / Implementaions of intefaces
+	#region Protected / private / Implementations of interfaces
 	
 
 	protected IEnumerator YAnim(int state)
@@ -2556,7 +2555,7 @@ public class RingBase : MonoBehaviour
 		ResetPreRingState();
 	}
 	
-	/*--------- Pushing State to Inspecter-----------*/
+	/*--------- Pushing State to Inspector-----------*/
 	protected void PushRingStateToInspector(int addSloat, int addNum, int score)
 	{
 		_ringState = new RingState(_preRingState, 
@@ -3170,7 +3169,7 @@ public class RingBase : MonoBehaviour
 			     + _OffFlipUp + _OffFlipDown + _OffFlipLeft + _OffFlipRight;
 			saveProduct.GameDuration = _GameDuration;
 			saveProduct.RingState = tmpUserProfile.RingState;
-			saveProduct.AveMergePerMove = (float)_NumOfMerge/(float)saveProduct.TotalNumOfMove;
+			saveProduct.AveMergePerMove = (float)_NumOfMerge/saveProduct.TotalNumOfMove;
 			saveProduct.IsUploaded = false;
 			saveProduct.IsReported = false;
 			saveProduct.ReportJSON = string.Empty;
@@ -3192,7 +3191,7 @@ public class RingBase : MonoBehaviour
 			saveProduct.DeviceInfoItem = deviceInfo;
 			
 			float tmpAveResponseTime = 0;
-			for(int i=0, niz=saveProduct.RingState.Length;i<niz;i++)
+			for(int i=0; i<saveProduct.RingState.Length; i++)
 			{
 				tmpAveResponseTime += saveProduct.RingState[i].ResponseTime;
 			}

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.Reflection;  // reflection
 
 namespace VelveNo.Curious.Ring.MoveChecker
 {

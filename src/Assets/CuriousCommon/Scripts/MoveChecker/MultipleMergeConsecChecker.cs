@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.Reflection;  // reflection
 
 namespace VelveNo.Curious.Ring.MoveChecker
 {
@@ -74,12 +73,12 @@ namespace VelveNo.Curious.Ring.MoveChecker
 			}
 			else
 			{
-				int conct = 0; // index or count
-				while (_ringState[_ringState.Count - 1].MergeSlot[conct] > 0)
+				int firstSlot = 0;
+				while (_ringState[_ringState.Count - 1].MergeSlot[firstSlot] > 0)
 				{
-					conct = (conct + 8 - 1) % 8;	// (8-1)%8
+					firstSlot = (firstSlot + 8 - 1) % 8;	// (8-1)%8
 				}
-				int i = conct;
+				int i = firstSlot;
 
 				for (int j = 0; j < 8; j++)
 				{

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.Reflection;  // reflection
 
 namespace VelveNo.Curious.Ring.MoveChecker
 {
@@ -25,7 +24,7 @@ namespace VelveNo.Curious.Ring.MoveChecker
 			set { _checkerReport = value; }
 		}
 
-		public int Check(List<RingState> _ringState)	// _ringState
+		public int Check(List<RingState> _ringState)
         {
 			if (_ringState.Count < 1) return 0;
 

@@ -17,7 +17,7 @@ public class ThemeSelector : UnityEngine.MonoBehaviour
         {
             if (theme.IsActive)
             {
-                _gameboard.transform.audio.clip = theme.ThemAudioClip;
+                _gameboard.transform.audio.clip = theme.ThemeAudioClip;
                 _gameboard.ThemeItems = theme.ThemeItemTransforms;
                 break;
             }

@@ -49,7 +49,7 @@ namespace TALVEFEN.Ring
 
         object ICloneable.Clone()
         {
-            return  (RingPlayHistoryItem)MemberwiseClone(); // Memberwise clone set reference to inner objects
+            return MemberwiseClone(); // Memberwise clone set reference to inner objects
         }
 
         public string Score

@@ -689,7 +689,7 @@ namespace TALVEFEN.Ring
 
         object System.ICloneable.Clone()
         {
-            return (RingPlayHistoryItemProxy)this.MemberwiseClone();
+            return this.MemberwiseClone();
         }
 
         public static explicit operator RingPlayHistoryItemProxy(RingPlayHistoryItem item)

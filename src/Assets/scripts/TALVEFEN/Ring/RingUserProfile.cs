@@ -372,7 +372,7 @@ namespace TALVEFEN.Ring
             }
             else if (proxy.IsLoaded)
             {
-                Debug.Log("proxy " + index+ " is alreay loaded");
+                Debug.Log("proxy " + index+ " is already loaded");
                 return true;
             }
 
@@ -383,7 +383,7 @@ namespace TALVEFEN.Ring
             }
 
             Serializer serializer = new Serializer();
-            RingPlayHistoryItem historyItem = (RingPlayHistoryItem) serializer.DeserializePlayHistoryItem<RingUserProfile, RingPlayHistoryItem>(this, index);
+            RingPlayHistoryItem historyItem = serializer.DeserializePlayHistoryItem<RingUserProfile, RingPlayHistoryItem>(this, index);
             if (historyItem == null)
             {
                 Debug.LogError("Real record " + index + " is lost or is broken");
@@ -394,7 +394,7 @@ namespace TALVEFEN.Ring
             if (historyItem.IsJsonCompressed == true)
             {
                 // Decompress
-                Compression compressTools = new VelveNo.Curious.Utils.Compression();
+                Compression compressTools = new Compression();
                 var compressedBytes = Convert.FromBase64String(historyItem.ReportJSON);
                 var _json = compressTools.Decompress(compressedBytes,
                     historyItem.CompressedJsonbyteLength);
