@@ -3200,7 +3200,7 @@ public class RingReport : MonoBehaviour
     {
         if (bar.Length != RT.Length)
         {
-            Debug.LogError("GetRatioBar : Number of bar Tansform and Number of RT doesn't mach");
+            Debug.LogError("GetRatioBar : Number of bar Transform and Number of RT doesn't match");
         }
 
         float maxValue = FullScale;
@@ -3344,7 +3344,7 @@ public class RingReport : MonoBehaviour
     {
         if (bar.Length != Counts.Length)
         {
-            Debug.LogError("GetRatioBar : Number of Tansform and Number of Count doesn't mach");
+            Debug.LogError("GetRatioBar : Number of Transform and Number of Count doesn't match");
         }
 
         float maxValue = FullScale;

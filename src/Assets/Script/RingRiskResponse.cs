@@ -84,38 +84,38 @@ public class RingRiskResponse
 		// mean, max exp 
 		int ai = ringState.UsedMove.ToString().StartsWith("TURN_ANTICLOCKWISE") ? 0 : 1;
 		int si = ai == 1 ? 0 : 1;	
-		int occupiedCount = 16 - ringState.PreOccupiedCount;
+		int emptyCount = 16 - ringState.PreOccupiedCount;
 		
 		
 		if(moves[ai].ExpMergeCount > moves[si].ExpMergeCount){
 			if(moves[ai].VarMergeCount > moves[si].VarMergeCount){
-				RTCounter[occupiedCount]++;
-				EPCounter[occupiedCount]++;
+				RTCounter[emptyCount]++;
+				EPCounter[emptyCount]++;
 				RTTotal++;
 				EPTotal++;
-				if(occupiedCount >= 0 && occupiedCount <= 4){
+				if(emptyCount >= 0 && emptyCount <= 4){
 					RTRangeCounter[0]++;
 					EPRangeCounter[0] ++;
-				}else if(occupiedCount >= 5 && occupiedCount <= 9){
+				}else if(emptyCount >= 5 && emptyCount <= 9){
 					RTRangeCounter[1]++;
 					EPRangeCounter[1] ++;
-				}else if(occupiedCount >= 10 && occupiedCount <= 14){
+				}else if(emptyCount >= 10 && emptyCount <= 14){
 					RTRangeCounter[2]++;
 					EPRangeCounter[2] ++;
 				}
 				
 			}else if(moves[ai].VarMergeCount < moves[si].VarMergeCount){
-				RACounter[occupiedCount]++;
-				EPCounter[occupiedCount]++;
+				RACounter[emptyCount]++;
+				EPCounter[emptyCount]++;
 				RATotal++;
 				EPTotal++;
-				if(occupiedCount >= 0 && occupiedCount <= 4){
+				if(emptyCount >= 0 && emptyCount <= 4){
 					RARangeCounter[0]++;
 					EPRangeCounter[0] ++;
-				}else if(occupiedCount >= 5 && occupiedCount <= 9){
+				}else if(emptyCount >= 5 && emptyCount <= 9){
 					RARangeCounter[1]++;
 					EPRangeCounter[1] ++;
-				}else if(occupiedCount >= 10 && occupiedCount <= 14){
+				}else if(emptyCount >= 10 && emptyCount <= 14){
 					RARangeCounter[2]++;
 					EPRangeCounter[2] ++;
 				}
@@ -123,40 +123,40 @@ public class RingRiskResponse
 			}
 		}else if(moves[ai].ExpMergeCount < moves[si].ExpMergeCount){
 			if(moves[ai].VarMergeCount > moves[si].VarMergeCount){
-				RTCounter[occupiedCount]++;
-				NEPCounter[occupiedCount]++;
-				NRTCounter[occupiedCount]++;	// not equal RT
+				RTCounter[emptyCount]++;
+				NEPCounter[emptyCount]++;
+				NRTCounter[emptyCount]++;	// not equal RT
 				RTTotal++;
 				NEPTotal++;
-				if(occupiedCount >= 0 && occupiedCount <= 4){
+				if(emptyCount >= 0 && emptyCount <= 4){
 					RTRangeCounter[0]++;
 					NEPRangeCounter[0]++;
 					NEPRTRangeCounter[0]++;
-				}else if(occupiedCount >= 5 && occupiedCount <= 9){
+				}else if(emptyCount >= 5 && emptyCount <= 9){
 					RTRangeCounter[1]++;
 					NEPRangeCounter[1]++;
 					NEPRTRangeCounter[1]++;
-				}else if(occupiedCount >= 10 && occupiedCount <= 14){
+				}else if(emptyCount >= 10 && emptyCount <= 14){
 					RTRangeCounter[2]++;
 					NEPRangeCounter[2]++;
 					NEPRTRangeCounter[2]++;
 				}
 				
 			}else if(moves[ai].VarMergeCount < moves[si].VarMergeCount){
-				RACounter[occupiedCount]++;
-				NEPCounter[occupiedCount]++;
-				NRACounter[occupiedCount]++;	// not equal RA
+				RACounter[emptyCount]++;
+				NEPCounter[emptyCount]++;
+				NRACounter[emptyCount]++;	// not equal RA
 				RATotal++;
 				NEPTotal++;
-				if(occupiedCount >= 0 && occupiedCount <= 4){
+				if(emptyCount >= 0 && emptyCount <= 4){
 					RARangeCounter[0]++;
 					NEPRangeCounter[0]++;
 					NEPRARangeCounter[0]++;
-				}else if(occupiedCount >= 5 && occupiedCount <= 9){
+				}else if(emptyCount >= 5 && emptyCount <= 9){
 					RARangeCounter[1]++;
 					NEPRangeCounter[1]++;
 					NEPRARangeCounter[1]++;
-				}else if(occupiedCount >= 10 && occupiedCount <= 14){
+				}else if(emptyCount >= 10 && emptyCount <= 14){
 					RARangeCounter[2]++;
 					NEPRangeCounter[2]++;
 					NEPRARangeCounter[2]++;
@@ -167,7 +167,7 @@ public class RingRiskResponse
 			return;
 		}
 		
-		TotalCounter[occupiedCount]++;
+		TotalCounter[emptyCount]++;
 	}
 	
 	public void Reset(){

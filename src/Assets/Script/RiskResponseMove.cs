@@ -81,7 +81,7 @@ public class RiskResponseMove
 	  float sum = 0.0f;
 	   
 	  for (int i = 0; i < values.Count; ++i) sum += ( values[i] - average) * (values[i] - average);
-	  return sum / (float)values.Count;
+	  return sum / values.Count;
 	}
 	
 	public float Average(List<float> values)
@@ -89,6 +89,6 @@ public class RiskResponseMove
 		if (values == null || values.Count == 0) return 0;		
 		float sum = 0.0f;
 		for (int i = 0; i < values.Count; ++i) sum += values[i]; 
-		return sum / (float)values.Count;
+		return sum / values.Count;
 	}
 }

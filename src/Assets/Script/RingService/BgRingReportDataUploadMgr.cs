@@ -21,20 +21,20 @@ namespace VelveNo.Curious.Service{
 			
 			serverAddress	= address;
 			
-			Debug.Log("RingBgReportDataMgr.RingBgReportDataMgr: constructor");
+			Debug.Log("BgRingReportDataUploadMgr.BgRingReportDataUploadMgr: constructor");
 			bgWorker = new BackgroundWorker();
 			bgWorker.WorkerSupportsCancellation = true;
 		}
 		
 		public void Cancel(){
-			Debug.Log("RingBgReportDataMgr.Cancel: cancel");
+			Debug.Log("BgRingReportDataUploadMgr.Cancel: cancel");
 			bgWorker.CancelAsync();
-			Debug.Log("RingBgReportDataMgr.Cancel: cancelled");
+			Debug.Log("BgRingReportDataUploadMgr.Cancel: cancelled");
 		}
 		
 		public void Run(string json)
 		{
-			Debug.Log("RingBgReportDataMgr.Run");
+			Debug.Log("BgRingReportDataUploadMgr.Run");
 			if(!bgWorker.IsBusy){
 				// Start the asynchronous operation. 
 				bgWorker.RunWorkerAsync(json);
@@ -57,11 +57,11 @@ namespace VelveNo.Curious.Service{
 		}
 		
 		void bgWorker_uploadReportData(object sender, DoWorkEventArgs e){
-			Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: " + e.Argument );
+			Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: " + e.Argument );
 			
 			try{
 				if(!getVersion()){
-					Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: getVersion() fail");
+					Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: getVersion() fail");
 					return;
 				}
 				
@@ -78,9 +78,9 @@ namespace VelveNo.Curious.Service{
 				bool containProfID = int.TryParse((string)profileNode["profileID"], out profileID);
 
 				if(containProfID){
-					Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: contain ProfileId " + profileID);
+					Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: contain ProfileId " + profileID);
 				}else{
-					Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: do not contain ProfileId.");
+					Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: do not contain ProfileId.");
 				}
 				
 				string pJSONString = profileNode.ToString();
@@ -99,13 +99,13 @@ namespace VelveNo.Curious.Service{
 					// 		2 means not correctly
 					string profileIDRequestCode = Upload(pUploadString);
 					if(!profileIDRequestCode.Contains(",")){
-						Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: no request code recived: " + profileIDRequestCode);
+						Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: no request code recived: " + profileIDRequestCode);
 						return;
 					}else{
 						string[] pidandcodes = profileIDRequestCode.Split(new char[]{','});
 						
 						if(pidandcodes == null || pidandcodes.Length != 2){
-							Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: result string after request is wrong" );
+							Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: result string after request is wrong" );
 							return;
 						}
 						// reponse result 1 means success
@@ -114,35 +114,35 @@ namespace VelveNo.Curious.Service{
 							profileID = receivedProfileId;
 							profile.ProfileID = receivedProfileId;
 							
-							Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: get ProfileID " + receivedProfileId);
+							Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: get ProfileID " + receivedProfileId);
 						}else{
-							Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: the first value is not id: "+pidandcodes[0]);
+							Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: the first value is not id: "+pidandcodes[0]);
 							return;
 						}
 						
 						int bidResultValue = 0;
 						if(int.TryParse(pidandcodes[1], out bidResultValue)){
 							if(bidResultValue == 1){
-								Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: get request code " + bidResultValue);
+								Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: get request code " + bidResultValue);
 								JSONNode tempNode = JSONNode.Parse(pJSONString);
 								tempNode["request"] = "2";	// set to 2 to avoid the second time request new profile ID
 								pJSONString = tempNode.ToString();
 								
-								Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: reset request by " + pJSONString);
+								Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: reset request by " + pJSONString);
 								
 								string pUploadString2 = "SRPF" + at + "RPF" + at + pJSONString;
 								string response = Upload(pUploadString2);
 								
 					        	if(response.Equals("rs")){
 									uploadReport = true;
-									Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: reset request code success");
+									Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: reset request code success");
 					        	}else{
-									Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: reset request code unsuccess: " + response);
+									Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: reset request code unsuccess: " + response);
 									return;
 								}
 							}
 						}else{
-							Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: the second value is not request number "+pidandcodes[1]);
+							Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: the second value is not request number "+pidandcodes[1]);
 							return;
 						}
 					}
@@ -160,9 +160,9 @@ namespace VelveNo.Curious.Service{
 						profileID = receivedProfileId;
 						profile.ProfileID = receivedProfileId;
 						
-						Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: get ProfileID " + receivedProfileId);
+						Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: get ProfileID " + receivedProfileId);
 					}else{
-						Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: get ProfileID fail: " + receivedPID);
+						Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: get ProfileID fail: " + receivedPID);
 						return;
 					}
 					
@@ -172,7 +172,7 @@ namespace VelveNo.Curious.Service{
 				
 				
 				if(!uploadReport){
-					Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: Not Upload Reports");
+					Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: Not Upload Reports");
 					return;
 				}
 				
@@ -218,36 +218,36 @@ namespace VelveNo.Curious.Service{
 						string stateResult = Upload(reportUploadString);
 						
 						if(!stateResult.Equals("s")){
-				        	Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: upload unsuccess: stateResult: "+stateResult);
-				        	Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: upload unsuccess: stateUploadData: "+stateResult);
+				        	Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: upload unsuccess: stateResult: "+stateResult);
+				        	Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: upload unsuccess: stateUploadData: "+stateResult);
 				        }else{
 							
-							Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: upload success.");
+							Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: upload success.");
 						
 							RingPlayHistoryItemProxy playHistory	= null;
 							
 							if(!profile.TryGetCompleteOrLoadedPlayHistoryItemProxy(ri, out playHistory)){
-								Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData: PlayHistoryItem "+ri+" is not complete nor loaded");
+								Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData: PlayHistoryItem "+ri+" is not complete nor loaded");
 								continue;
 							}
 							
 							if(!playHistory.IsUploaded){
 								playHistory.IsUploaded = true;
-								Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: report " + (ri+1) + " is uploaded.");
+								Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: report " + (ri+1) + " is uploaded.");
 							}else{
-								Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: report " + (ri+1) + " is already uploaded.");
+								Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: report " + (ri+1) + " is already uploaded.");
 							}
 							
 							if(submitMode){
 								if(!playHistory.IsSubmitted){
-									Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: report " + (ri+1) + " is submitted.");
+									Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: report " + (ri+1) + " is submitted.");
 									playHistory.IsSubmitted = true;
 								}else{
-									Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: report " + (ri+1) + " is submitted again.");
+									Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: report " + (ri+1) + " is submitted again.");
 								}
 								playHistory.IsSubmitting = false;
 							}else{
-								Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: report " + (ri+1) + " is not in submit mode.");
+								Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: report " + (ri+1) + " is not in submit mode.");
 							}
 						}
 						
@@ -257,9 +257,9 @@ namespace VelveNo.Curious.Service{
 					}
 				}
 				
-				Debug.Log("RingBgReportDataMgr.bgWorker_uploadReportData: End");
+				Debug.Log("BgRingReportDataUploadMgr.bgWorker_uploadReportData: End");
 			}catch(Exception e1){
-				Debug.LogError("RingBgReportDataMgr.bgWorker_uploadReportData Exception: " + e1 );
+				Debug.LogError("BgRingReportDataUploadMgr.bgWorker_uploadReportData Exception: " + e1 );
 			}
 		}
 		
