@@ -58,14 +58,14 @@ public class TestFields : MonoBehaviour {
 	private void ForSQLFields(Type mytype){
 		FieldInfo[] fields = mytype.GetFields();
 		string fieldsString = string.Empty;
-		string fields2 = string.Empty;//for `?`
+		string placeholders = string.Empty;
 		for(int i = 0, j = fields.Length; i < j; i++){
 			string fieldName = fields[i].Name;
 			fieldName = ToSQLColumn(fieldName);
 			fieldsString = fieldsString + fieldName + ", ";
-			fields2 = fields2 + "?, ";
+			placeholders = placeholders + "?, ";
 		}
-		File.WriteAllText(Application.persistentDataPath + "/" + mytype.Name + "FieldsForSQLFields.txt", fieldsString + "\n" + fields2);
+		File.WriteAllText(Application.persistentDataPath + "/" + mytype.Name + "FieldsForSQLFields.txt", fieldsString + "\n" + placeholders);
 	}
 
 	private void ForAddSQLColumns(Type mytype){
@@ -112,9 +112,9 @@ public class TestFields : MonoBehaviour {
 		for(int i = 0; i < fieldName.Length; i++){
 			if(char.IsUpper(fieldName[i])){
 				Debug.LogError(fieldName[i] + " at " + i + " is upper.");
-				char uppper = fieldName[i];
+				char upper = fieldName[i];
 				fieldName = fieldName.Remove(i, 1);
-				fieldName = fieldName.Insert(i, (i > 0 ? "_" : string.Empty) + char.ToLower(uppper));
+				fieldName = fieldName.Insert(i, (i > 0 ? "_" : string.Empty) + char.ToLower(upper));
 			}
 		}
 		return fieldName;

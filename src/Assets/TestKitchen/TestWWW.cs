@@ -9,13 +9,13 @@ public class TestWWW : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		StartCoroutine(DownloadImage(_url));
+		StartCoroutine(DownloadText(_url));
 	}
 	
 	// Update is called once per frame
 	void Update () {}
 
-	private IEnumerator DownloadImage(string url){
+	private IEnumerator DownloadText(string url){
 		WWW www = new WWW(url);
 		yield return www;
 		if(!www.isDone){

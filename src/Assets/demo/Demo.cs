@@ -43,7 +43,7 @@ public class Demo : MonoBehaviour {
 		AdsControl.Instance.ShowBanner();
 
 		// Resize for aspect ratio
-		screenCapture.localScale = new Vector3((float)3 * Screen.width / Screen.height, 3 , 1);
+		screenCapture.localScale = new Vector3(3f * Screen.width / Screen.height, 3 , 1);
 
 		//Bundle information
 		versionTextMesh.text = _appMgr.BundleID + " " + _appMgr.BundleVersion;
@@ -51,13 +51,13 @@ public class Demo : MonoBehaviour {
 
 	void OnGUI() {
 		// Scale for the aspect ratio and create a editable text field for the sharing
-		GUIStyle textFiledStyle = new GUIStyle(GUI.skin.label);
-		textFiledStyle.fontSize = 20;
-		textFiledStyle.normal.textColor = Color.black;
+		GUIStyle textFieldStyle = new GUIStyle(GUI.skin.label);
+		textFieldStyle.fontSize = 20;
+		textFieldStyle.normal.textColor = Color.black;
  
-		Rect realTextFieldRect = CameraHelper.TransformBoundsToScreenRect(Camera.main.camera, textFieldTransform);
+		Rect realTextFieldRect = CameraHelper.TransformBoundsToScreenRect(Camera.main, textFieldTransform);
 
-		userInput = GUI.TextArea(realTextFieldRect, userInput, textFiledStyle);
+		userInput = GUI.TextArea(realTextFieldRect, userInput, textFieldStyle);
 	}
 
 	public void Exit()
@@ -141,7 +141,7 @@ public class Demo : MonoBehaviour {
 			return;
 		}
 
-		if (_appMgr._facebook.FBStatus > 3) {
+		if (_appMgr._facebook.FBStatus > FacebookConnectStatus.Connect_Success) {
 			return;
 		}
 
@@ -165,7 +165,7 @@ public class Demo : MonoBehaviour {
 		if(Input.GetMouseButtonUp(0)) 
 		{
 			StreamReader sr = null;
-			string fileContext;
+			string fileContent;
 			RaycastHit hit;
 			if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 15)) 
 			{   	
@@ -190,9 +190,9 @@ public class Demo : MonoBehaviour {
 					AdsControl.Instance.HideBanner ();
 					if (!File.Exists (_dynTestFilename)) break;	// nothing paused or quit yet
 					sr = new StreamReader (_dynTestFilename);
-					fileContext = sr.ReadToEnd ();
+					fileContent = sr.ReadToEnd ();
 					sr.Close ();
-					userInput = fileContext;
+					userInput = fileContent;
 					break;
 				case "feedback":
 					if( !_feedback.IsShown ) {
@@ -211,9 +211,9 @@ public class Demo : MonoBehaviour {
 					_appMgr._facebook.Logout();
 					if (!File.Exists (_dynTestFilename)) break;
 					sr = new StreamReader(_dynTestFilename);
-					fileContext = sr.ReadToEnd();
+					fileContent = sr.ReadToEnd();
 					sr.Close();
-					userInput = fileContext;
+					userInput = fileContent;
 					break;
 				case "screen":
 					userInput = String.Empty;
@@ -226,26 +226,26 @@ public class Demo : MonoBehaviour {
 					break;
 				}
 					
-				Dictionary<string, string> articleParamsTemp = new Dictionary<string, string>();
-				articleParamsTemp.Add("time: ", ((DateTime)DateTime.Now).ToString());
-				articleParamsTemp.Add("input: ", collider.name);
+				Dictionary<string, string> parameters = new Dictionary<string, string>();
+				parameters.Add("time: ", DateTime.Now.ToString());
+				parameters.Add("input: ", collider.name);
 
 				if(_appMgr.FlurryAgent != null)
 				{
-					_appMgr.FlurryAgent.LogEvent("Nerdflurry 4.10", articleParamsTemp, false);
+					_appMgr.FlurryAgent.LogEvent("Nerdflurry 4.10", parameters, false);
 				}
 			}
 		}	
 
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 
-			Dictionary<string, string> articleParamsTemp = new Dictionary<string, string>();
-			articleParamsTemp.Add("time: ", ((DateTime)DateTime.Now).ToString());
-			articleParamsTemp.Add("input: ", "Press return");
+			Dictionary<string, string> parameters = new Dictionary<string, string>();
+			parameters.Add("time: ", DateTime.Now.ToString());
+			parameters.Add("input: ", "Press return");
 
 			if(_appMgr.FlurryAgent != null)
 			{
-				_appMgr.FlurryAgent.LogEvent("Nerdflurry 4.10", articleParamsTemp, false);
+				_appMgr.FlurryAgent.LogEvent("Nerdflurry 4.10", parameters, false);
 			}
 
 			Application.Quit();
